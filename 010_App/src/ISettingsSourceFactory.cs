@@ -1,0 +1,7 @@
+/// <summary>
+/// Produces an ISettingsSource for a given string key and short kind.
+/// </summary>
+internal interface ISettingsSourceFactory
+{
+    ISettingsSource Create(string key, short kind);
+}
