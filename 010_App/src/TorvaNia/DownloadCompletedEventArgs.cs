@@ -1,0 +1,8 @@
+using System;
+
+namespace TorvaNia.DownloadManagement
+{
+    internal class DownloadCompletedEventArgs : EventArgs
+    {
+    }
+}
