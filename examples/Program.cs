@@ -1,0 +1,21 @@
+using System;
+
+namespace Examples
+{
+    /// <summary>
+    /// Plays the caller's part for each library part: the first argument names the example.
+    /// </summary>
+    internal static class Program
+    {
+        [STAThread]
+        private static int Main(string[] args)
+        {
+            switch (args.Length > 0 ? args[0] : "")
+            {
+                default:
+                    Console.Error.WriteLine("usage: Examples.exe <example> [arguments]");
+                    return 2;
+            }
+        }
+    }
+}
