@@ -1,0 +1,21 @@
+/*
+ * The step before a send: it moves the sender to Preparing. The message itself is sent by the
+ * caller once Execute has let this operation through.
+ */
+namespace d2yhvOX20dAfGN19Te
+{
+    using Email.Contract;
+    using KWg7s9isDCLMKvGVY6;
+
+    internal class SendOperation : SenderOperation
+    {
+        public SendOperation(IEmailSender sender)
+            : base(sender, EmailSenderState.Preparing)
+        {
+        }
+
+        internal override void Run()
+        {
+        }
+    }
+}
