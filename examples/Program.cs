@@ -12,6 +12,7 @@ namespace Examples
         {
             switch (args.Length > 0 ? args[0] : "")
             {
+                case "open-link": return OpenLinkExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Examples.exe <example> [arguments]");
                     return 2;
