@@ -551,5 +551,35 @@ namespace App.Resources
         {
             return ResourceManager.GetString(ResourceLookup.StringLookup.Ir6sLQTWfb(8158), resourceCulture);
         }
+
+        internal static string CtWOKOTS9P()
+        {
+            return ResourceManager.GetString("CtWOKOTS9P", resourceCulture);
+        }
+
+        internal static string DREoSixpi0()
+        {
+            return ResourceManager.GetString("DREoSixpi0", resourceCulture);
+        }
+
+        internal static string Epuory6V3h()
+        {
+            return ResourceManager.GetString("Epuory6V3h", resourceCulture);
+        }
+
+        internal static string n1phtcyQrL()
+        {
+            return ResourceManager.GetString("n1phtcyQrL", resourceCulture);
+        }
+
+        internal static string PinhTUASrq()
+        {
+            return ResourceManager.GetString("PinhTUASrq", resourceCulture);
+        }
+
+        internal static string YouDoNotHaveWritePermissionForSelectedFile()
+        {
+            return ResourceManager.GetString("YouDoNotHaveWritePermissionForSelectedFile", resourceCulture);
+        }
     }
 }

@@ -28,7 +28,6 @@ namespace TransferEngine.Processors
         /// <summary>
         /// Used to wire up or un wire 'handler' to the event 'ErrorOccurred'.
         /// </summary>
-        [System.Diagnostics.DebuggerHidden]
         public event EventHandler<ErrorOccurredEventArgs> ErrorOccurred
         {
             [System.Diagnostics.DebuggerHidden]
@@ -83,7 +82,6 @@ namespace TransferEngine.Processors
         /// <summary>
         /// Used to wire up or un wire 'handler' to the event 'DirectoryExpanded'.
         /// </summary>
-        [System.Diagnostics.DebuggerHidden]
         public event EventHandler<DirectoryExpandedEventArgs> DirectoryExpanded
         {
             [System.Diagnostics.DebuggerHidden]

@@ -1,0 +1,7 @@
+namespace DSUtilities.Controls
+{
+    public enum ProxyProtocol
+    {
+        SOCKS4
+    }
+}

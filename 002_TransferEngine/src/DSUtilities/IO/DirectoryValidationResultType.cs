@@ -1,0 +1,18 @@
+namespace DSUtilities.IO
+{
+    public enum DirectoryValidationResultType
+    {
+        Success,
+        UnauthorizedAccess,
+        ArgumentOutOfRange,
+        DirectoryNotFound,
+        IO,
+        NotSupported,
+        Security,
+        SecurityAccessControl,
+        SecurityPermission,
+        UncPath,
+        GenericFailure,
+        NoDirectoryNameInPath
+    }
+}

@@ -1,0 +1,8 @@
+namespace DSUtilities.IO
+{
+    public enum FileValidationResult
+    {
+        Success,
+        FileNotFound
+    }
+}

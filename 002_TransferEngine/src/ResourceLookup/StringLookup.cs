@@ -1,0 +1,24 @@
+using System.Globalization;
+
+namespace ResourceLookup
+{
+    /// <summary>
+    /// Stand-in for the program's hidden string table, whose data is not in this repository:
+    /// a key reads as its own decimal digits. Nothing is decoded.
+    /// </summary>
+    internal static class StringLookup
+    {
+        internal static string DecodeString(int key)
+        {
+            return key.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The same table under its other name.
+        /// </summary>
+        internal static string Ir6sLQTWfb(int key)
+        {
+            return DecodeString(key);
+        }
+    }
+}

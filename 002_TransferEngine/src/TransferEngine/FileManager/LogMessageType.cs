@@ -1,0 +1,8 @@
+namespace TransferEngine.FileManager
+{
+    public enum LogMessageType
+    {
+        Info,
+        Error
+    }
+}

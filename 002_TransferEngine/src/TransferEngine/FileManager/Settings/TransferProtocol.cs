@@ -1,0 +1,9 @@
+namespace TransferEngine.FileManager.Settings
+{
+    public enum TransferProtocol
+    {
+        Ftp,
+        Ftps,
+        Sftp
+    }
+}

@@ -1,0 +1,7 @@
+namespace TransferEngine.FileManager
+{
+    public enum TransferAction
+    {
+        Uploading
+    }
+}

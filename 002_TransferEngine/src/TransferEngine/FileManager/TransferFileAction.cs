@@ -1,0 +1,7 @@
+namespace TransferEngine.FileManager
+{
+    public enum TransferFileAction
+    {
+        Copy
+    }
+}

@@ -1,0 +1,9 @@
+namespace TransferEngine.TransferManagers
+{
+    public enum FileTransferMode
+    {
+        Overwrite,
+        Skip,
+        AppendDate
+    }
+}

@@ -1,0 +1,8 @@
+namespace TransferEngine.TransferManagers
+{
+    public enum FolderTransferMode
+    {
+        Merge,
+        Skip
+    }
+}

@@ -1,0 +1,11 @@
+namespace TransferEngine.TransferManagers
+{
+    public enum TransferDirection
+    {
+        None,
+        Left,
+        LeftToRight,
+        RightToLeft,
+        Right
+    }
+}

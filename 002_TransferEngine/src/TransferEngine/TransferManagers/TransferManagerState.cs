@@ -1,0 +1,11 @@
+namespace TransferEngine.TransferManagers
+{
+    public enum TransferManagerState
+    {
+        Idle,
+        Running,
+        Stopping,
+        Stopped,
+        UnableToConnect
+    }
+}

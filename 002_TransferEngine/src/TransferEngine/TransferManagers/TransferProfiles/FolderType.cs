@@ -1,0 +1,8 @@
+namespace TransferEngine.TransferManagers.TransferProfiles
+{
+    public enum FolderType
+    {
+        System,
+        Ftp
+    }
+}

@@ -1,0 +1,9 @@
+namespace TransferEngine.TransferManagers.TransferProfiles
+{
+    public enum Location
+    {
+        Source,
+        Destination,
+        Both
+    }
+}

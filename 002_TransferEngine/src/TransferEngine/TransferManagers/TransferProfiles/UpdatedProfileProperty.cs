@@ -1,0 +1,10 @@
+namespace TransferEngine.TransferManagers.TransferProfiles
+{
+    public enum UpdatedProfileProperty
+    {
+        SourceFolder,
+        DestinationFolder,
+        UploadSpeed,
+        DownloadSpeed
+    }
+}

@@ -1,0 +1,10 @@
+namespace TransferEngine.TransferManagers
+{
+    public enum TransferState
+    {
+        Idle,
+        Running,
+        Stopping,
+        Stopped
+    }
+}
