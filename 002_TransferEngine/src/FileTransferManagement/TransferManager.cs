@@ -507,9 +507,11 @@ namespace FileTransferManagement
                     this.LeftFileManager.DeleteFile(request.FileName, false);
                     break;
                 case TransferDirection.LeftToRight:
+                    this.LeftFileManager.ChangeCurrentWorkingDirectory(request.SourceFolderPath);
                     this.LeftFileManager.DeleteFile(request.FileName, false);
                     break;
                 case TransferDirection.RightToLeft:
+                    this.RightFileManager.ChangeCurrentWorkingDirectory(request.SourceFolderPath);
                     this.RightFileManager.DeleteFile(request.FileName, false);
                     break;
                 case TransferDirection.Right:

@@ -1739,7 +1739,7 @@ namespace RemoteFileAccess {
                             // 37.
                             double percent = (int)((double)uploaded / (double)fileLength * 100d);
                             this.OnTransferProgressChanged(new TransferProgressChangedEventArgs(TransferAction.Uploading,
-                                destinationFilePath, percent, fileLength, uploaded + resumeOffset, 0L));
+                                destinationFilePath, percent, fileLength, uploaded, 0L));
                         };
                         // Progress is raised on a separate background thread so that slow handlers
                         // do not hold up the copy loop. As a result, reports can arrive out of

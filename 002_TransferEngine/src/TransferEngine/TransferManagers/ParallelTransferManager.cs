@@ -851,10 +851,10 @@ namespace TransferEngine.TransferManagers
                     }
                     else
                     {
-                        // The folder is deleted on the side it came from. LeftToRight means the
+                        // The folder is deleted on the side it came from. Left or LeftToRight means the
                         // left side is the source. The calling worker's own file managers do the
                         // deletion, so this runs on that worker's connection.
-                        FileManager.IFileManager sourceFileManager = requestToProcess.TransferDirection == TransferDirection.LeftToRight ? transferManager.LeftFileManager : transferManager.RightFileManager;
+                        FileManager.IFileManager sourceFileManager = requestToProcess.TransferDirection == TransferDirection.LeftToRight || requestToProcess.TransferDirection == TransferDirection.Left ? transferManager.LeftFileManager : transferManager.RightFileManager;
                         sourceFileManager.ChangeCurrentWorkingDirectory(requestToProcess.SourceFolderPath);
                         // The delete is recursive, so sub-folders that are still listed are
                         // removed too. The recursion below then settles their parents.
