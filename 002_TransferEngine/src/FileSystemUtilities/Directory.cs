@@ -13,7 +13,8 @@ namespace FileSystemUtilities
 
         public static bool Create(string path)
         {
-            return System.IO.Directory.CreateDirectory(path).Exists;
+            System.IO.Directory.CreateDirectory(path);
+            return true;
         }
 
         public static bool Delete(string path, bool recursive)

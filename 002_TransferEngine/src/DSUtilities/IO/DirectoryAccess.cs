@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 
 namespace DSUtilities.IO
 {
@@ -15,9 +16,7 @@ namespace DSUtilities.IO
         {
             try
             {
-                using (Directory.EnumerateFileSystemEntries(path).GetEnumerator())
-                {
-                }
+                Directory.EnumerateFileSystemEntries(path).Any();
 
                 return true;
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security;
 
 namespace DSUtilities.IO
@@ -25,9 +26,7 @@ namespace DSUtilities.IO
                     return new DirectoryValidationResult(DirectoryValidationResultType.DirectoryNotFound, folderPath);
                 }
 
-                using (Directory.EnumerateFileSystemEntries(folderPath).GetEnumerator())
-                {
-                }
+                Directory.EnumerateFileSystemEntries(folderPath).Any();
 
                 return new DirectoryValidationResult(DirectoryValidationResultType.Success, folderPath);
             }
