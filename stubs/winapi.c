@@ -4,7 +4,7 @@
  * Linux. TransferEngine.dll.config maps the DllImports here. Mono passes the strings as UTF-8.
  *
  * The recycle bin is the freedesktop.org home trash: $XDG_DATA_HOME/Trash, else
- * $HOME/.local/share/Trash. A deleted item is moved into its files/ folder and an .trashinfo
+ * $HOME/.local/share/Trash. A deleted item is moved into its files/ folder and a .trashinfo
  * record is written into info/. An item on another file system than the trash is not moved: the
  * delete fails.
  */
