@@ -1,0 +1,14 @@
+/*
+ * Joins names that the files use to the types that hold them: the import wizard's last page is
+ * ProfilesImportWizard.ProfilesImportPage, and the backup page's profiles are TransferEngine's.
+ */
+global using ProfilesImporterPage = ProfilesImportWizard.ProfilesImportPage;
+global using ITransferProfile = TransferEngine.TransferManagers.TransferProfiles.ITransferProfile;
+
+namespace ConnectionProfileManager.ImportProfiles.ProfilesImporter
+{
+}
+
+namespace TransferProfiles
+{
+}

@@ -1,0 +1,9 @@
+/*
+ * The import step's data of the profile-creation wizard.
+ */
+namespace ImportModels
+{
+    internal interface IImportPageModel
+    {
+    }
+}
