@@ -28,7 +28,7 @@ namespace ConnectionProfileManager.ImportProfiles.ProfilesRetriever
             this.pageNavigator = pageNavigator;
             statusLabel = new Label { Name = "statusLabel", Dock = DockStyle.Top, Height = 28 };
             profilesListBox = new ListBox { Name = "profilesListBox", Dock = DockStyle.Fill, DisplayMember = "Name", IntegralHeight = false };
-            var tryAfmLinkLabel = new LinkLabel { Name = "tryAfmLinkLabel", Dock = DockStyle.Bottom, Height = 24, TextAlign = System.Drawing.ContentAlignment.BottomLeft, Text = ImportWizardStrings.TryAfmLinkText() };
+            var tryAfmLinkLabel = new LinkLabel { Name = "tryAfmLinkLabel", Dock = DockStyle.Bottom, Height = 24, Text = ImportWizardStrings.TryAfmLinkText() };
             Controls.AddRange(new Control[] { profilesListBox, tryAfmLinkLabel, statusLabel });
 
             tryAfmLinkLabel.LinkClicked += (sender, e) => { if (TryAfmLinkClicked != null) TryAfmLinkClicked(this, EventArgs.Empty); };
