@@ -15,6 +15,7 @@ namespace Examples
                 case "email": return EmailExample.Run(args);
                 case "open-link": return OpenLinkExample.Run(args);
                 case "transfer": return TransferExample.Run(args);
+                case "import-wizard": return ImportWizardExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Examples.exe <example> [arguments]");
                     return 2;
