@@ -1,0 +1,10 @@
+/*
+ * The buttons a CustomMessageBox offers.
+ */
+namespace DSUtilities.CustomMessageBox
+{
+    public enum CustomMessageBoxButtons
+    {
+        YesNo
+    }
+}
