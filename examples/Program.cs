@@ -12,6 +12,7 @@ namespace Examples
         {
             switch (args.Length > 0 ? args[0] : "")
             {
+                case "backup": return BackupExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Examples.exe <example> [arguments]");
                     return 2;
