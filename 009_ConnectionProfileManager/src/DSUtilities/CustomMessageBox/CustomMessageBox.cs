@@ -18,6 +18,7 @@ namespace DSUtilities.CustomMessageBox
 
         public CustomDialogResult ShowDialog()
         {
+            // Yes and No are the only buttons CustomMessageBoxButtons offers.
             DialogResult result = MessageBox.Show(Message, Title, MessageBoxButtons.YesNo, MessageBoxIcon);
             return result == DialogResult.Yes ? CustomDialogResult.Yes : CustomDialogResult.No;
         }
