@@ -13,6 +13,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("ConnectionProfileManager")]
     public class BackupProgressPageTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
