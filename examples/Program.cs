@@ -16,6 +16,7 @@ namespace Examples
                 case "open-link": return OpenLinkExample.Run(args);
                 case "transfer": return TransferExample.Run(args);
                 case "import-wizard": return ImportWizardExample.Run(args);
+                case "backup": return BackupExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Examples.exe <example> [arguments]");
                     return 2;
