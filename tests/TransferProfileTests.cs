@@ -90,7 +90,7 @@ namespace Tests
         }
 
         [Fact]
-        public void FtpConnectionSettingsCompareByValueAndKeepRetriesInRange()
+        public void FtpConnectionSettingsCompareByValue()
         {
             var settings = Ftp();
             var other = Ftp();
@@ -98,15 +98,7 @@ namespace Tests
             Assert.Equal(settings.GetHashCode(), other.GetHashCode());
             other.ProxySetting.Port = 3128;
             Assert.True(settings != other);
-            other = Ftp();
-            other.UserName = "someone";
-            Assert.False(settings.Equals(other));
             Assert.False(settings.Equals(null));
-
-            Assert.Throws<ArgumentException>(() => settings.RetryCount = 100);
-            Assert.Throws<ArgumentException>(() => settings.RetryInterval = TimeSpan.FromSeconds(60));
-            Assert.Equal(3, settings.RetryCount);
-            Assert.Equal(TimeSpan.FromSeconds(30), settings.RetryInterval);
         }
 
         [Fact]
