@@ -10,7 +10,6 @@ namespace TransferEngine.TransferManagers
     public interface IParallelTransferManager : INotifyPropertyChanged, IDisposable
     {
         TransferState CurrentState { get; }
-        bool DeleteInProgress { get; }
 
         event EventHandler<DirectoryExpandedEventArgs> DirectoryExpanded;
         event EventHandler<RefreshSideEventArgs> RefreshSide;
