@@ -103,6 +103,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AFileMoveThroughOneSharedFileManagerKeepsTheNewCopy()
+        {
+            string src = Folder("src"), dst = Folder("dst");
+            Write("src/a.txt", "A");
+            ITransferManager manager = TransferManagerFactory.CreateTransferManager(Profile(src, dst), FileManagerFactory.Instance.CreateLocalFileManager());
+
+            Assert.True(manager.ProcessTransferRequest(Request(ActionType.Move, TransferDirection.LeftToRight, src, "a.txt", dst)));
+            Assert.Equal("A", Read("dst/a.txt"));
+            Assert.False(File.Exists(Path.Combine(src, "a.txt")));
+        }
+
+        [Fact]
         public void ValidatorRejectsSameFolderFolderIntoItselfMissingSourceAndTooLongPath()
         {
             string src = Folder("src"), dst = Folder("dst"), longName = new string('n', 240);
