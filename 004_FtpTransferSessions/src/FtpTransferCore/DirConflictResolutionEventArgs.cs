@@ -1,10 +1,10 @@
+/*
+ * Event data of ITransferSession.DirConflictOccurred: a folder conflict that needs an answer.
+ */
 using System;
 
 namespace FtpTransferCore.FileFolderConflictResolution
 {
-    /// <summary>
-    /// Raised through ITransferSession.DirConflictOccurred when a folder conflict needs an answer.
-    /// </summary>
     internal class DirConflictResolutionEventArgs : EventArgs
     {
     }

@@ -1,8 +1,8 @@
+/*
+ * One request that a transfer session measures and queues.
+ */
 namespace FtpTransferCore.TransferRequest
 {
-    /// <summary>
-    /// One request that a transfer session measures and queues.
-    /// </summary>
     internal interface ITransferRequest
     {
     }

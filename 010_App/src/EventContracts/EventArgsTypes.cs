@@ -1,3 +1,6 @@
+/*
+ * Event data of IEventSource's data, status and message handlers.
+ */
 using System;
 
 namespace EventContracts

@@ -1,3 +1,6 @@
+/*
+ * Event data of IEventSource's DownloadCompletedHandler.
+ */
 using System;
 
 namespace TorvaNia.DownloadManagement
