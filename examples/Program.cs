@@ -17,6 +17,7 @@ namespace Examples
                 case "transfer": return TransferExample.Run(args);
                 case "import-wizard": return ImportWizardExample.Run(args);
                 case "backup": return BackupExample.Run(args);
+                case "sort-menu": return SortMenuExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Examples.exe <example> [arguments]");
                     return 2;
