@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Email.Contract;
 using Mailing;
 using Xunit;
@@ -31,6 +33,20 @@ namespace Tests
             sender.Dispose();
             Assert.Equal(1, inner.Disposed);
             Assert.Equal(EmailSenderState.Disposing, new EmailSending.EmailSenderMonitor(inner).GetState());
+        }
+
+        [Fact]
+        public void OperationsWhoseTargetStateIsNotAllowedThrowAndReachNothing()
+        {
+            var inner = new RecordingSender();
+            var sender = new StatefulEmailSender(inner);
+            // Empty the sender's own allowed list, as the monitor's is.
+            var field = typeof(OPUyjQcem5iUnrJFu2.EmailSenderBase).GetField("allowedStates", BindingFlags.Instance | BindingFlags.NonPublic);
+            ((List<EmailSenderState>)field.GetValue(sender)).Clear();
+            Assert.Throws<InvalidOperationException>(() => sender.Send(new Message()));
+            Assert.Throws<InvalidOperationException>(() => sender.Dispose());
+            Assert.Empty(inner.Sent);
+            Assert.Equal(0, inner.Disposed);
         }
     }
 }
