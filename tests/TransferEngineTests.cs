@@ -173,7 +173,8 @@ namespace Tests
             {
                 manager.QueueTransferRequest(new[] { tree }, FileTransferMode.Overwrite, FolderTransferMode.Merge);
                 manager.StartTransfers();
-                WaitUntil(() => manager.CurrentState != TransferState.Running);
+                // The last worker may switch to Idle while another still deletes the moved folder.
+                WaitUntil(() => manager.CurrentState != TransferState.Running && tree.TransferRequestState == TransferRequestState.Completed);
                 Assert.Equal(TransferState.Idle, manager.CurrentState);
             }
 
