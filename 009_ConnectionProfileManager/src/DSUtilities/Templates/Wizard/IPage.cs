@@ -1,6 +1,6 @@
 /*
- * One page of a wizard: it reports its status, names the navigator that picks its neighbours, checks
- * itself before a forward move and hands its data to the wizard.
+ * One page of a wizard: it reports its status, names the navigator that picks its neighbours and
+ * checks itself before a forward move.
  */
 using System;
 
@@ -13,7 +13,5 @@ namespace DSUtilities.Templates.Wizard
         IPageNavigator PageNavigator { get; }
 
         bool ValidatePage();
-
-        IPageData GetPageData();
     }
 }
