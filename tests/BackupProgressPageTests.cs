@@ -41,6 +41,7 @@ namespace Tests
             data.BackupLocation = location;
             data.BackupFileName = "backup";
             data.SelectedProfiles = new List<ITransferProfile> { Sample("Website"), Sample("Photos") };
+            ThreadSynchronizationContext.Install();
             wizard.Show();
             for (var watch = Stopwatch.StartNew(); statuses.Count < 2 && watch.ElapsedMilliseconds < 10000;)
                 Application.DoEvents();

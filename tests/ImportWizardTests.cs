@@ -34,8 +34,7 @@ namespace Tests
             string[] names = WriteBackup(Path.Combine(folder, "profiles.bak"), 2);
             using (var wizard = new ImportWizard())
             {
-                wizard.Show();
-                Application.DoEvents();
+                Show(wizard);
                 Assert.False(Find<Button>(wizard, "btnNext").Enabled);
                 Find<ListBox>(wizard, "backupFilesListBox").SelectedIndex = 0;
                 Click(wizard, "btnNext");
@@ -58,8 +57,7 @@ namespace Tests
             WriteBackup(file, 1);
             using (var wizard = new ImportWizard(file))
             {
-                wizard.Show();
-                Application.DoEvents();
+                Show(wizard);
                 Assert.Equal(file, ((FileInfo) Find<ListBox>(wizard, "backupFilesListBox").SelectedItem).FullName);
                 Assert.True(Find<Button>(wizard, "btnNext").Enabled);
             }
@@ -72,8 +70,7 @@ namespace Tests
             File.WriteAllText(file, "no backup");
             using (var wizard = new ImportWizard(file))
             {
-                wizard.Show();
-                Application.DoEvents();
+                Show(wizard);
                 Click(wizard, "btnNext");
                 Assert.True(WaitFor(() => Find<Label>(wizard, "statusLabel").Text == ImportWizardStrings.NotABackupFileText()));
                 Assert.True(Find<Button>(wizard, "btnBack").Enabled);
@@ -92,8 +89,7 @@ namespace Tests
             string[] names = WriteBackup(file, 100);
             using (var wizard = new ImportWizard(file))
             {
-                wizard.Show();
-                Application.DoEvents();
+                Show(wizard);
                 Click(wizard, "btnNext");
                 Assert.True(WaitFor(() => Find<Button>(wizard, "btnNext").Enabled));
                 Click(wizard, "btnNext");
@@ -135,6 +131,13 @@ namespace Tests
             var profiles = names.Select(name => (ITransferProfile) new TransferProfile(name, new FolderSettings { Path = "/data/" + name })).ToList();
             Assert.True(ProfileBackupWriter.WriteBackup(file, profiles));
             return names;
+        }
+
+        private static void Show(Form wizard)
+        {
+            ThreadSynchronizationContext.Install();
+            wizard.Show();
+            Application.DoEvents();
         }
 
         private static IEnumerable<string> StoredNames()
