@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using AfmDatabaseLayer;
@@ -32,13 +33,19 @@ namespace Tests
             string folder = NewFolder();
             ApplicationSettingsManager.Instance.ApplicationSettings.BackupFolderLocation = folder;
             string[] names = WriteBackup(Path.Combine(folder, "profiles.bak"), 2);
+            int tryAfmClicks = 0;
             using (var wizard = new ImportWizard())
             {
+                wizard.TryAfmLinkClicked += (sender, e) => tryAfmClicks++;
                 Show(wizard);
                 Assert.False(Find<Button>(wizard, "btnNext").Enabled);
                 Find<ListBox>(wizard, "backupFilesListBox").SelectedIndex = 0;
                 Click(wizard, "btnNext");
                 Assert.True(WaitFor(() => Find<Button>(wizard, "btnNext").Enabled));
+                var link = Find<LinkLabel>(wizard, "tryAfmLinkLabel");
+                typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+                Assert.Equal(1, tryAfmClicks);
                 Click(wizard, "btnNext");
                 Assert.True(WaitFor(() => wizard.CancelButtonText == ImportWizardStrings.CloseButtonText()));
                 Assert.Equal(ImportWizardStrings.ImportCompletedInstruction(), wizard.MainInstructionText);
