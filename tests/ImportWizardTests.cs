@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using AfmDatabaseLayer;
@@ -32,14 +33,19 @@ namespace Tests
             string folder = NewFolder();
             ApplicationSettingsManager.Instance.ApplicationSettings.BackupFolderLocation = folder;
             string[] names = WriteBackup(Path.Combine(folder, "profiles.bak"), 2);
+            int tryAfmClicks = 0;
             using (var wizard = new ImportWizard())
             {
-                wizard.Show();
-                Application.DoEvents();
+                wizard.TryAfmLinkClicked += (sender, e) => tryAfmClicks++;
+                Show(wizard);
                 Assert.False(Find<Button>(wizard, "btnNext").Enabled);
                 Find<ListBox>(wizard, "backupFilesListBox").SelectedIndex = 0;
                 Click(wizard, "btnNext");
                 Assert.True(WaitFor(() => Find<Button>(wizard, "btnNext").Enabled));
+                var link = Find<LinkLabel>(wizard, "tryAfmLinkLabel");
+                typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+                Assert.Equal(1, tryAfmClicks);
                 Click(wizard, "btnNext");
                 Assert.True(WaitFor(() => wizard.CancelButtonText == ImportWizardStrings.CloseButtonText()));
                 Assert.Equal(ImportWizardStrings.ImportCompletedInstruction(), wizard.MainInstructionText);
@@ -58,8 +64,7 @@ namespace Tests
             WriteBackup(file, 1);
             using (var wizard = new ImportWizard(file))
             {
-                wizard.Show();
-                Application.DoEvents();
+                Show(wizard);
                 Assert.Equal(file, ((FileInfo) Find<ListBox>(wizard, "backupFilesListBox").SelectedItem).FullName);
                 Assert.True(Find<Button>(wizard, "btnNext").Enabled);
             }
@@ -72,8 +77,7 @@ namespace Tests
             File.WriteAllText(file, "no backup");
             using (var wizard = new ImportWizard(file))
             {
-                wizard.Show();
-                Application.DoEvents();
+                Show(wizard);
                 Click(wizard, "btnNext");
                 Assert.True(WaitFor(() => Find<Label>(wizard, "statusLabel").Text == ImportWizardStrings.NotABackupFileText()));
                 Assert.True(Find<Button>(wizard, "btnBack").Enabled);
@@ -92,8 +96,7 @@ namespace Tests
             string[] names = WriteBackup(file, 100);
             using (var wizard = new ImportWizard(file))
             {
-                wizard.Show();
-                Application.DoEvents();
+                Show(wizard);
                 Click(wizard, "btnNext");
                 Assert.True(WaitFor(() => Find<Button>(wizard, "btnNext").Enabled));
                 Click(wizard, "btnNext");
@@ -135,6 +138,13 @@ namespace Tests
             var profiles = names.Select(name => (ITransferProfile) new TransferProfile(name, new FolderSettings { Path = "/data/" + name })).ToList();
             Assert.True(ProfileBackupWriter.WriteBackup(file, profiles));
             return names;
+        }
+
+        private static void Show(Form wizard)
+        {
+            ThreadSynchronizationContext.Install();
+            wizard.Show();
+            Application.DoEvents();
         }
 
         private static IEnumerable<string> StoredNames()
