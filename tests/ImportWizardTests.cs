@@ -127,6 +127,24 @@ namespace Tests
             Assert.True(WaitFor(() => File.Exists(log) && File.ReadAllText(log).Trim() == folder));
         }
 
+        private sealed class OwnerForm : Form, ConnectionProfileManager.LocalFolderSettings.ILocalFolderSettingsControl
+        {
+        }
+
+        [Fact]
+        public void FolderBrowserDialogAdapterShowsTheDialogOverItsOwner()
+        {
+            var adapter = new FolderBrowserAdapters.FolderBrowserDialogAdapter { SelectedPath = NewFolder() };
+            using (var owner = new OwnerForm())
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(form => form != owner).ToList().ForEach(form => form.Close());
+                owner.Show();
+                timer.Start();
+                Assert.Equal(DialogResult.Cancel, adapter.ShowDialog(owner));
+            }
+        }
+
         private static string NewFolder()
         {
             return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Tests-" + Guid.NewGuid())).FullName;
