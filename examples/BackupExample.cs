@@ -41,7 +41,7 @@ namespace Examples
             return 0;
         }
 
-        private static TransferProfile Sample(string name, string folder)
+        internal static TransferProfile Sample(string name, string folder)
         {
             return new TransferProfile(
                 name,

@@ -20,7 +20,7 @@ namespace Examples
             string backupFile = args.Length > 1 ? Path.GetFullPath(args[1]) : null;
             if (backupFile != null && !File.Exists(backupFile))
             {
-                var profiles = new List<ITransferProfile> { Sample("Website", "/var/www"), Sample("Photos", "/srv/photos") };
+                var profiles = new List<ITransferProfile> { BackupExample.Sample("Website", "/var/www"), BackupExample.Sample("Photos", "/srv/photos") };
                 Console.WriteLine(ProfileBackupWriter.WriteBackup(backupFile, profiles) ? "wrote " + backupFile : "cannot write " + backupFile);
             }
 
@@ -30,14 +30,6 @@ namespace Examples
             foreach (ITransferProfile profile in ProfileManager.Instance.Profiles)
                 Console.WriteLine("stored profile: " + ((TransferProfile) profile).Name);
             return 0;
-        }
-
-        private static TransferProfile Sample(string name, string folder)
-        {
-            return new TransferProfile(
-                name,
-                new FolderSettings { Location = Location.Source, Path = folder, Type = FolderType.System },
-                new FolderSettings { Location = Location.Destination, Path = "/backup" + folder, Type = FolderType.System });
         }
     }
 }
