@@ -24,6 +24,9 @@ namespace AlneVan.ProfileExplorerControl
             Content = listView;
         }
 
+        /// <summary>The host fills the list with one ListViewItemEx per profile.</summary>
+        public ItemCollection Items => listView.Items;
+
         public IList ListViewSelectedItems => listView.SelectedItems;
 
         public ContextMenu ListViewContexMenu
