@@ -31,7 +31,7 @@ namespace Examples
             data.BackupFileName = args[2];
             data.SelectedProfiles = ProfileManager.Instance.Profiles;
             if (data.SelectedProfiles.Count == 0)
-                data.SelectedProfiles = new List<ITransferProfile> { Sample("Website", "/var/www"), Sample("Photos", "/srv/photos") };
+                data.SelectedProfiles = SampleProfiles();
             page.PageStatusChanged += (sender, e) => Console.WriteLine("page status: " + e.NewStatus);
             page.AddValidationFailed((sender, e) => Console.WriteLine("validation failed: another location is needed"));
 
@@ -41,7 +41,12 @@ namespace Examples
             return 0;
         }
 
-        internal static TransferProfile Sample(string name, string folder)
+        internal static List<ITransferProfile> SampleProfiles()
+        {
+            return new List<ITransferProfile> { Sample("Website", "/var/www"), Sample("Photos", "/srv/photos") };
+        }
+
+        private static TransferProfile Sample(string name, string folder)
         {
             return new TransferProfile(
                 name,

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using AfmDatabaseLayer;
@@ -20,8 +19,7 @@ namespace Examples
             string backupFile = args.Length > 1 ? Path.GetFullPath(args[1]) : null;
             if (backupFile != null && !File.Exists(backupFile))
             {
-                var profiles = new List<ITransferProfile> { BackupExample.Sample("Website", "/var/www"), BackupExample.Sample("Photos", "/srv/photos") };
-                Console.WriteLine(ProfileBackupWriter.WriteBackup(backupFile, profiles) ? "wrote " + backupFile : "cannot write " + backupFile);
+                Console.WriteLine(ProfileBackupWriter.WriteBackup(backupFile, BackupExample.SampleProfiles()) ? "wrote " + backupFile : "cannot write " + backupFile);
             }
 
             var wizard = backupFile != null ? new ImportWizard(backupFile) : new ImportWizard();
