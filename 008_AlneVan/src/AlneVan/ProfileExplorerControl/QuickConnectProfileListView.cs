@@ -3,9 +3,9 @@
  * rename event data and a list item whose font reflects automated-transfer setup. When the control
  * is initialized it creates a private menu subclass, keeps it in a field and subscribes each
  * item's Click to a handler that hands off to an inherited profile action or raises an event. The
- * visibility property, the enable toggles and the finalizer all go through that same menu field,
- * so they need OnInitialized to have run first. The transfer item stores a tri-state flag and
- * turns only a false value into italic text.
+ * visibility property, the enable toggles and the finalizer all go through that same menu field;
+ * the visibility and the info toggle wait for it, and the menu takes the visibility when it is
+ * made. The transfer item stores a tri-state flag and turns only a false value into italic text.
  */
 using System;
 using System.Windows;
@@ -51,7 +51,7 @@ namespace AlneVan.ProfileExplorerControl
         /// </summary>
         public bool IsProfileInfoCmnuEnabled
         {
-            set { if (contextMenu.ProfileInformationMenuItem != null) { contextMenu.ProfileInformationMenuItem.IsEnabled = value;} }
+            set { if (contextMenu?.ProfileInformationMenuItem != null) { contextMenu.ProfileInformationMenuItem.IsEnabled = value;} }
         }
 
         #endregion
@@ -59,15 +59,15 @@ namespace AlneVan.ProfileExplorerControl
         #region Event Handlers
 
         /// <summary>
-        /// Changes to the property reach the menu item only through this override, so the menu must
-        /// already exist; it is created in OnInitialized.
+        /// Changes to the property reach the menu item through this override once the menu exists;
+        /// a value set earlier is taken when OnInitialized creates the menu.
         /// </summary>
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
 
             /* Re-Bind AddAutoTransferRuleCmnu */
-            if (e.Property.Name.Equals(nameof(this.AddAutoTransferRuleCmnuVisibility)))
+            if (e.Property.Name.Equals(nameof(this.AddAutoTransferRuleCmnuVisibility)) && contextMenu != null)
                 contextMenu.AddAutomatedTransferRulesMenuItem.Visibility = (Visibility)e.NewValue;
         }
 
@@ -78,6 +78,7 @@ namespace AlneVan.ProfileExplorerControl
             // Creating the menu here, not in a constructor, is what makes the menu field usable by
             // every member that touches it afterwards.
             this.ListViewContexMenu = CreateContextMenu();
+            contextMenu.AddAutomatedTransferRulesMenuItem.Visibility = AddAutoTransferRuleCmnuVisibility;
         }
 
         /// <summary>
@@ -207,11 +208,12 @@ namespace AlneVan.ProfileExplorerControl
         }
 
         /// <summary>
-        /// Removes the menu subscriptions; it returns at once if no menu was created.
+        /// Removes the menu subscriptions on the control's own thread, as the finalizer thread may
+        /// not touch the menu; it returns at once if no menu was created.
         /// </summary>
         ~QuickConnectProfileListView()
         {
-            UnbindContextMenuItemEvents();
+            Dispatcher.BeginInvoke(new Action(UnbindContextMenuItemEvents));
         }
 
         /// <summary>
