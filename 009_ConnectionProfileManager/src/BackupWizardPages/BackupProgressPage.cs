@@ -436,12 +436,12 @@ namespace BackupWizardPages
         /// <inheritdoc />
         protected override void Dispose(bool disposing)
         {
-            // The worker is released only inside this branch, so both the worker and the
-            // components are disposed only when components is set.
-            if (disposing && components != null)
+            // The worker is released on the first dispose; it is null afterwards, and components
+            // is disposed only when it is set.
+            if (disposing && backgroundWorker != null)
             {
                 ReleaseBackgroundWorker();
-                components.Dispose();
+                components?.Dispose();
                 components = null;
             }
 
