@@ -20,8 +20,7 @@
 #include <time.h>
 #include <unistd.h>
 
-#pragma pack(push, 1)
-/* Laid out as NativeMethods.SHFILEOPSTRUCT (Pack = 1). */
+/* Laid out as NativeMethods.SHFILEOPSTRUCT (natural alignment). */
 typedef struct {
     void *hwnd;
     uint32_t wFunc;
@@ -32,7 +31,6 @@ typedef struct {
     void *hNameMappings;
     const char *lpszProgressTitle;
 } SHFILEOPSTRUCT;
-#pragma pack(pop)
 
 int GetDiskFreeSpaceEx(const char *dir, uint64_t *freeAvailable, uint64_t *total, uint64_t *totalFree)
 {

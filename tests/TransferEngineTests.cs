@@ -8,6 +8,7 @@ using App.Resources;
 using FileSystemUtilities;
 using Moq;
 using TransferEngine.FileManager;
+using TransferEngine.FileManager.Settings;
 using TransferEngine.TransferManagers;
 using TransferEngine.TransferManagers.TransferProfiles;
 using Xunit;
@@ -103,6 +104,50 @@ namespace Tests
         }
 
         [Fact]
+        public void StopTransferDuringARequestLeavesTheManagerStopped()
+        {
+            string src = Folder("src"), dst = Folder("dst");
+            Write("src/f/b.txt", "B");
+            ITransferManager manager = TransferManagerFactory.Instance.CreateTransferManager(Profile(src, dst));
+            manager.DirectoryExpanded += (sender, e) => manager.StopTransfer();
+
+            manager.ProcessTransferRequest(Request(ActionType.Transfer, TransferDirection.LeftToRight, src, "f", dst, true));
+
+            Assert.Equal(TransferManagerState.Stopped, manager.TransferManagerState);
+        }
+
+        [Fact]
+        public void ASourceOnlyProfileRunsLeftSideRequests()
+        {
+            string src = Folder("src");
+            Write("src/a.txt", "A");
+            ITransferManager manager = TransferManagerFactory.Instance.CreateTransferManager(new TransferProfile("p", new FolderSettings { Path = src, Type = FolderType.System }));
+
+            Assert.Null(manager.RightFileManager);
+            Assert.True(manager.OpenConnectionsSync());
+            Assert.True(manager.ProcessTransferRequest(Request(ActionType.Transfer, TransferDirection.Left, src, "a.txt", src)));
+            Assert.Equal(2, Directory.GetFiles(src).Length);
+        }
+
+        [Fact]
+        public void AnFtpsCertificateIsRejectedUntilTheUserAcceptsIt()
+        {
+            var ftps = new Mock<IFtpFileManager>();
+            var factory = new Mock<IFileManagerFactory>();
+            factory.Setup(f => f.CreateFtpsFileManager()).Returns(ftps.Object);
+            var source = new FolderSettings { Path = "/", Type = FolderType.Ftp, FtpSettings = new FtpConnectionSettings("host", 990, "u", "pw") { Protocol = TransferProtocol.Ftps } };
+            ITransferManager manager = TransferManagerFactory.Instance.CreateTransferManager(new TransferProfile("p", source, new FolderSettings { Path = Folder("dst"), Type = FolderType.System }) { FileManagerFactory = factory.Object });
+            var untrusted = new SslAuthenticationEventArgs();
+            var accepted = new SslAuthenticationEventArgs();
+
+            ftps.Raise(m => m.ServerCertificateAuthenticationRequested += null, untrusted);
+            manager.IsCertificateValidatedByUser = true;
+            ftps.Raise(m => m.ServerCertificateAuthenticationRequested += null, accepted);
+
+            Assert.Equal((true, false), (untrusted.Cancel, accepted.Cancel));
+        }
+
+        [Fact]
         public void AFileMoveThroughOneSharedFileManagerKeepsTheNewCopy()
         {
             string src = Folder("src"), dst = Folder("dst");
@@ -137,6 +182,9 @@ namespace Tests
                 Assert.False(manager.ProcessTransferRequest(request));
                 Assert.Equal((TransferRequestState.Failed, message, message), (request.TransferRequestState, request.ErrorMessage, logged.Last()));
             }
+            // A sibling whose name begins with the folder's name is no subfolder of it.
+            Assert.True(manager.ProcessTransferRequest(Request(ActionType.Transfer, TransferDirection.LeftToRight, src, "f", Folder("src/fg"), true)));
+            Assert.True(Directory.Exists(Path.Combine(src, "fg", "f")));
             Assert.Empty(Directory.GetFileSystemEntries(dst));
         }
 
@@ -156,6 +204,8 @@ namespace Tests
 
             Assert.Equal(("a - Copy (2).txt", "A", "taken"), (file.NewFileName, Read("src/a - Copy (2).txt"), Read("src/a - Copy (1).txt")));
             Assert.True(Directory.Exists(Path.Combine(src, "f - Copy")));
+            Assert.True(manager.ProcessTransferRequest(Request(ActionType.Transfer, TransferDirection.Left, src, "f", Path.Combine(src, "f - Copy"), true)));
+            Assert.True(Directory.Exists(Path.Combine(src, "f - Copy", "f")));
         }
 
         [Fact]
@@ -182,6 +232,27 @@ namespace Tests
             Assert.Empty(Directory.GetFileSystemEntries(src));
             Assert.Equal(7, Directory.GetFiles(Path.Combine(dst, "tree"), "*", SearchOption.AllDirectories).Length);
             Assert.Equal(("file 5", "x"), (Read("dst/tree/5.txt"), Read("dst/tree/sub/deep/x.txt")));
+        }
+
+        [Fact]
+        public void ParallelManagerKeepsAMovedFolderWhoseFileFailed()
+        {
+            string src = Folder("src"), dst = Folder("dst");
+            Write("src/tree/a.txt", "A");
+            Write("src/tree/b.txt", "B");
+            Folder("dst/tree/b.txt");
+            TransferRequest tree = Request(ActionType.Move, TransferDirection.LeftToRight, src, "tree", dst, true);
+
+            using (IParallelTransferManager manager = TransferManagerFactory.Instance.CreateParallelTransferManager(Profile(src, dst), 1))
+            {
+                manager.QueueTransferRequest(new[] { tree }, FileTransferMode.Overwrite, FolderTransferMode.Merge);
+                manager.StartTransfers();
+                WaitUntil(() => manager.CurrentState != TransferState.Running);
+            }
+
+            Assert.NotEqual(TransferRequestState.Completed, tree.TransferRequestState);
+            Assert.Equal(("A", "B"), (Read("dst/tree/a.txt"), Read("src/tree/b.txt")));
+            Assert.False(File.Exists(Path.Combine(src, "tree", "a.txt")));
         }
 
         [Fact]
@@ -256,6 +327,10 @@ namespace Tests
 
                 WaitUntil(() => { lock (progress) return progress.Count == 1; });
                 Assert.Equal((5L, 5L, 100d), (progress[0].FileSize, progress[0].BytesTransferred, progress[0].ProgressPercent));
+
+                // A transfer into a missing folder copies nothing into the current one.
+                Assert.False(manager.TransferFile(TransferFileAction.Copy, new TransferFileDetails(Path.GetDirectoryName(source), Path.Combine(root, "missing"), "a.txt")));
+                Assert.Empty(Directory.GetFileSystemEntries(work));
             }
         }
 
@@ -295,6 +370,22 @@ namespace Tests
             LogArrivedEventArgs log = Assert.Single(logs);
             Assert.Equal((LogMessageType.Error, "local"), (log.LogType, log.ErrorSource));
             Assert.Contains(missing, log.Message);
+        }
+
+        [Fact]
+        public void ConnectionValidatorChecksTheOtherSideBehindAReachableFtpSide()
+        {
+            string src = Folder("src"), missing = Path.Combine(root, "missing");
+            var ftp = new Mock<IFtpFileManager>();
+            ftp.Setup(manager => manager.IsConnectionOpen()).Returns(true);
+            var local = new Mock<ILocalFileManager>();
+            local.Setup(manager => manager.CanConnectTo(It.IsAny<string>())).Returns<string>(Directory.Exists);
+            var validator = new ConnectionValidator(Profile(src, missing));
+
+            Assert.False(validator.IsConnected(Request(ActionType.Transfer, TransferDirection.LeftToRight, "/remote", "a.txt", missing), ftp.Object, local.Object));
+            Assert.False(validator.IsConnected(Request(ActionType.Transfer, TransferDirection.RightToLeft, "/remote", "a.txt", missing), local.Object, ftp.Object));
+            Assert.True(validator.IsConnected(Request(ActionType.Transfer, TransferDirection.LeftToRight, "/remote", "a.txt", src), ftp.Object, local.Object));
+            Assert.True(validator.IsConnected(Request(ActionType.Transfer, TransferDirection.Left, "/remote", "a.txt", "/other"), ftp.Object, local.Object));
         }
     }
 }

@@ -39,6 +39,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AProfileWithoutDestinationClonesAndCompares()
+        {
+            var profile = new TransferProfile("p", Folder("/a"));
+
+            var clone = (TransferProfile)profile.Clone();
+
+            Assert.Null(clone.DestinationFolder);
+            Assert.True(profile.AreFolderSettingsEqual(clone));
+            Assert.False(profile.AreFolderSettingsEqual(new TransferProfile("q", Folder("/a"), Folder("/b"))));
+        }
+
+        [Fact]
         public void ConstructorsAndFolderUpdatesRejectMissingArguments()
         {
             var folder = Folder("/a");
@@ -105,8 +117,10 @@ namespace Tests
         public void FtpProxySettingsCompareByValueAndHandleNull()
         {
             var proxy = Ftp().ProxySetting;
+            proxy.Enabled = proxy.AutoDetect = true;
             var clone = (FtpProxySetting)proxy.Clone();
             Assert.True(proxy == clone);
+            Assert.Equal((true, true), (clone.Enabled, clone.AutoDetect));
             Assert.Equal(proxy.GetHashCode(), clone.GetHashCode());
             clone.Password = "other";
             Assert.False(proxy == clone);

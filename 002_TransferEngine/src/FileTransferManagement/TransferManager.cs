@@ -99,7 +99,7 @@ namespace FileTransferManagement
                 throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(8650));
             this.TransferProfile = transferProfile;
             this.transferRequestValidator = TransferManagerFactory.CreateTransferRequestValidator(transferProfile);
-            this.IsCertificateValidatedByUser = true;
+            this.IsCertificateValidatedByUser = false;
             this.CreateFileManagers();
             this.connectionValidator = new ConnectionValidator(transferProfile);
             this.SubscribeEvents();
@@ -171,7 +171,9 @@ namespace FileTransferManagement
             request.NewFileName = request.FileName;
             this.CurrentTransferRequest = request;
             this.TransferManagerState = TransferManagerState.Running;
-            this.LeftFileManager.CurrentState = this.RightFileManager.CurrentState = FileManagerState.Running;
+            this.LeftFileManager.CurrentState = FileManagerState.Running;
+            if (this.RightFileManager != null)
+                this.RightFileManager.CurrentState = FileManagerState.Running;
             request.TransferRequestState = TransferRequestState.Validating;
             if (!this.connectionValidator.IsConnected(request, this.LeftFileManager, this.RightFileManager))
             {
@@ -202,7 +204,8 @@ namespace FileTransferManagement
                     break;
             }
 
-            this.TransferManagerState = TransferManagerState.Idle;
+            if (this.TransferManagerState != TransferManagerState.Stopping && this.TransferManagerState != TransferManagerState.Stopped)
+                this.TransferManagerState = TransferManagerState.Idle;
             if (result && request.TransferRequestState != TransferRequestState.Skipped)
                 request.TransferRequestState = TransferRequestState.Completed;
             if (this.CurrentTransferRequest.IsFolder && request.TransferRequestState == TransferRequestState.Skipped)
@@ -327,7 +330,7 @@ namespace FileTransferManagement
                 }
             }
 
-            return this.RightFileManager.ConnectionStatus != ConnectionStatus.MaxNoOfConnectionsReached;
+            return this.RightFileManager == null || this.RightFileManager.ConnectionStatus != ConnectionStatus.MaxNoOfConnectionsReached;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -431,8 +434,11 @@ namespace FileTransferManagement
             this.transferRequestProcessor.DirectoryExpanded += this.OnProcessorDirectoryExpanded;
             this.LeftFileManager.TransferProgressChanged += this.OnLeftTransferProgressChanged;
             this.LeftFileManager.ConnectionStatusChanged += this.OnConnectionStatusChanged;
-            this.RightFileManager.TransferProgressChanged += this.OnRightTransferProgressChanged;
-            this.RightFileManager.ConnectionStatusChanged += this.OnConnectionStatusChanged;
+            if (this.RightFileManager != null)
+            {
+                this.RightFileManager.TransferProgressChanged += this.OnRightTransferProgressChanged;
+                this.RightFileManager.ConnectionStatusChanged += this.OnConnectionStatusChanged;
+            }
             this.connectionValidator.LogMessageArrived += this.OnConnectionValidatorLogMessageArrived;
         }
 

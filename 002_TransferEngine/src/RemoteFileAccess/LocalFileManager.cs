@@ -1124,8 +1124,14 @@ namespace RemoteFileAccess {
             string sourceFilePath;
 
             // The directory change runs before the in-progress check. It takes effect even when
-            // the transfer is then refused.
+            // the transfer is then refused; when it fails, nothing is copied.
             this.ChangeCurrentWorkingDirectory(transferFileDetails.DestinationDirectory);
+
+            if (this.IsErrorOccurred)
+            {
+                return false;
+            }
+
             sourceFilePath = CombinePath(transferFileDetails.SourceDirectory, transferFileDetails.Name);
 
             if (this.isTransferInProgress)

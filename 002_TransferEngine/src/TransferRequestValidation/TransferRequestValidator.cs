@@ -97,9 +97,9 @@ namespace TransferRequestValidation
             {
                 string directoryPath = Path.Combine(transferRequest.SourceFolderPath, transferRequest.FileName);
                 // Rejects copying a folder into itself or a subfolder, for example source "C:\a"
-                // with folder "b" and destination "C:\a\b\c". This is a plain substring test, so
-                // "C:\a\bc" is also rejected.
-                if (transferRequest.DestinationFolderPath.Contains(directoryPath))
+                // with folder "b" and destination "C:\a\b\c". Whole path segments are compared, so
+                // the sibling "C:\a\bc" is accepted.
+                if ((transferRequest.DestinationFolderPath + Path.DirectorySeparatorChar).StartsWith(directoryPath + Path.DirectorySeparatorChar, StringComparison.Ordinal))
                 {
                     OnErrorOccurredEvent(new ErrorOccurredEventArgs(LocalizedStrings.LocalizedText083()));
 
@@ -191,7 +191,7 @@ namespace TransferRequestValidation
             if (transferRequest.IsFolder)
             {
                 var directoryPath = Path.Combine(transferRequest.SourceFolderPath, transferRequest.FileName);
-                if (transferRequest.DestinationFolderPath.Contains(directoryPath))
+                if ((transferRequest.DestinationFolderPath + Path.DirectorySeparatorChar).StartsWith(directoryPath + Path.DirectorySeparatorChar, StringComparison.Ordinal))
                 {
                     OnErrorOccurredEvent(new ErrorOccurredEventArgs(LocalizedStrings.LocalizedText083()));
 
@@ -226,7 +226,7 @@ namespace TransferRequestValidation
                 // The FTP manager's own CombinePath is used rather than Path.Combine, so the
                 // separator matches the remote side.
                 var directoryPath = sourceFileManger.CombinePath(transferRequest.SourceFolderPath, transferRequest.FileName);
-                if (transferRequest.DestinationFolderPath.Contains(directoryPath))
+                if ((transferRequest.DestinationFolderPath + "/").StartsWith(directoryPath + "/", StringComparison.Ordinal))
                 {
                     OnErrorOccurredEvent(new ErrorOccurredEventArgs(LocalizedStrings.LocalizedText083()));
 

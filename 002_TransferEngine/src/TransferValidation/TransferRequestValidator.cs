@@ -74,9 +74,9 @@ namespace TransferValidation
                 string sourceFolderName = Path.Combine(transferRequest.SourceFolderPath, transferRequest.FileName);
 
                 // Rejects copying a folder into itself or a folder below it: with source C:\a and
-                // folder b the path is C:\a\b, and a destination of C:\a\b\c contains that text,
-                // so the request fails.
-                if (transferRequest.DestinationFolderPath.Contains(sourceFolderName))
+                // folder b the path is C:\a\b, and a destination of C:\a\b\c starts with that path
+                // and a separator, so the request fails; the sibling C:\a\bc passes.
+                if ((transferRequest.DestinationFolderPath + Path.DirectorySeparatorChar).StartsWith(sourceFolderName + Path.DirectorySeparatorChar, StringComparison.Ordinal))
                 {
                     RaiseOnErrorOccurred(new ErrorOccurredEventArgs(ResourceStrings.LocalizedString79()));
                     return false;
@@ -188,7 +188,7 @@ namespace TransferValidation
                 // is shorter than the source folder joined with the item name.
                 string sourceFolderName = Path.Combine(transferRequest.SourceFolderPath, transferRequest.FileName);
 
-                if (transferRequest.DestinationFolderPath.Contains(sourceFolderName))
+                if ((transferRequest.DestinationFolderPath + Path.DirectorySeparatorChar).StartsWith(sourceFolderName + Path.DirectorySeparatorChar, StringComparison.Ordinal))
                 {
                     RaiseOnErrorOccurred(new ErrorOccurredEventArgs(ResourceStrings.LocalizedString79()));
                     return false;
@@ -220,7 +220,7 @@ namespace TransferValidation
                 // follows that manager's path form.
                 string sourceFolderName = sourceFileManager.CombinePath(transferRequest.SourceFolderPath, transferRequest.FileName);
 
-                if (transferRequest.DestinationFolderPath.Contains(sourceFolderName))
+                if ((transferRequest.DestinationFolderPath + "/").StartsWith(sourceFolderName + "/", StringComparison.Ordinal))
                 {
                     RaiseOnErrorOccurred(new ErrorOccurredEventArgs(ResourceStrings.LocalizedString79()));
                     return false;
@@ -461,10 +461,12 @@ namespace TransferValidation
                         RaiseOnErrorOccurred(new ErrorOccurredEventArgs(ResourceStrings.LocalizedString04()));
                         bool succeeded = localFileManager.OpenConnection(transferRequest.SourceFolderPath);
                         if (!succeeded)
+                        {
                             transferRequest.TransferRequestState = TransferRequestState.NetworkFailed;
-                        // The open result is returned at once, so on this path the FTP and
-                        // destination connection checks below are not run in this call.
-                        return succeeded;
+                            // A failed open ends validation here; after a successful one the
+                            // destination connection checks below still run.
+                            return false;
+                        }
                     }
                 }
             }

@@ -14,12 +14,12 @@ namespace TransferEngine.FileManager
 		/// The Struct that contains the information that Shell(32.dll) SHFileOperation 
 		/// would use to peform opertion on file system
 		/// </summary>		
-		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto, Pack = 1)]
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
         public struct SHFILEOPSTRUCT
         {
             /// <summary>
-            /// The fields follow the native struct order exactly; with Pack = 1, any reordering or
-            /// resizing would break marshalling.
+            /// The fields follow the native struct order exactly, with natural alignment; any
+            /// reordering or resizing would break marshalling.
             /// </summary>
             public IntPtr hwnd;
             [MarshalAs(UnmanagedType.U4)]

@@ -23,8 +23,8 @@ namespace TransferEngine.TransferManagers
 
         /// <summary>
         /// Returns true as soon as one check decides the outcome, so later blocks run only when an
-        /// earlier block returned nothing. A Left request whose left manager is neither local nor
-        /// FTP falls through to the blocks for Left and RightToLeft. Unmatched directions or
+        /// earlier block returned nothing. A Left request whose left manager is not local falls
+        /// through to the blocks for Left and RightToLeft. Unmatched directions or
         /// manager types return false.
         /// </summary>
         public bool IsConnected(ITransferRequest transferRequest, IFileManager? leftFileManager, IFileManager? rightFileManager)
@@ -36,13 +36,13 @@ namespace TransferEngine.TransferManagers
                 if (leftFileManager is ILocalFileManager && transferRequest.TransferDirection == TransferDirection.Left)
                     return IsLocalProcessable(transferRequest, leftFileManager as ILocalFileManager);
 
-                // A reachable local source does not return here, so the right side is still
+                // A reachable local or FTP source does not return here, so the right side is still
                 // checked for LeftToRight.
                 if (leftFileManager is ILocalFileManager && !IsLocalPathConnectable(leftFileManager as ILocalFileManager, transferRequest.SourceFolderPath, transferRequest.FileName))
                     return false;
 
-                if (leftFileManager is IFtpFileManager)
-                    return IsAvailableFtp(leftFileManager as IFtpFileManager, transferProfile.SourceFolder.FtpSettings);
+                if (leftFileManager is IFtpFileManager && !IsAvailableFtp(leftFileManager as IFtpFileManager, transferProfile.SourceFolder.FtpSettings))
+                    return false;
             }
 
             if (transferRequest.TransferDirection == TransferDirection.Right || transferRequest.TransferDirection == TransferDirection.LeftToRight)
@@ -69,8 +69,8 @@ namespace TransferEngine.TransferManagers
                 if (rightFileManager is ILocalFileManager && !IsLocalPathConnectable(rightFileManager as ILocalFileManager, transferRequest.SourceFolderPath, transferRequest.FileName))
                     return false;
 
-                if (rightFileManager is IFtpFileManager)
-                    return IsAvailableFtp(rightFileManager as IFtpFileManager, transferProfile.DestinationFolder.FtpSettings);
+                if (rightFileManager is IFtpFileManager && !IsAvailableFtp(rightFileManager as IFtpFileManager, transferProfile.DestinationFolder.FtpSettings))
+                    return false;
             }
 
             if (transferRequest.TransferDirection == TransferDirection.Left || transferRequest.TransferDirection == TransferDirection.RightToLeft)

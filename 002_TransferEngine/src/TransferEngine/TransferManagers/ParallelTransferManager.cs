@@ -490,10 +490,18 @@ namespace TransferEngine.TransferManagers
             }
 
             // Only idle workers get a thread. A busy worker is already looping over the shared
-            // queue and will reach the new requests.
+            // queue and will reach the new requests. The idle workers are picked and marked busy
+            // under the lock, so a second call at the same time cannot give one of them another
+            // thread.
+            System.Collections.Generic.List<ITransferManager> idleTransferManagers;
+            lock (commonLock)
+            {
+                idleTransferManagers = transferManagers.Where(transferManager => !transferManager.IsBusy).ToList();
+                idleTransferManagers.ForEach(transferManager => transferManager.IsBusy = true);
+            }
+
             var transferThreads = 
-                from transferManager in transferManagers
-                where !transferManager.IsBusy
+                from transferManager in idleTransferManagers
                 select new System.Threading.Thread(() =>
                 {
                     transferManager.ResetTransferManagerState();
@@ -504,8 +512,7 @@ namespace TransferEngine.TransferManagers
                     IsBackground = true
                 };
 
-            // ToList runs the query once. Starting threads while it is being enumerated lazily
-            // could let a worker mark itself busy and change the selection.
+            // ToList runs the query once, so every thread is created before the first one starts.
             transferThreads.ToList().ForEach(thread => thread.Start());
         }
 
@@ -538,14 +545,17 @@ namespace TransferEngine.TransferManagers
                 transferManager.IsBusy = false;
             }
 
-            foreach (ITransferRequest transferRequest in dateStampUpdateListForDirectories)
+            lock (commonLock)
             {
-                // Pending moved folders are turned back into plain transfers and forgotten. This
-                // way no source folder is deleted for a move that was cut short.
-                transferRequest.Action = ActionType.Transfer;
-            }
+                foreach (ITransferRequest transferRequest in dateStampUpdateListForDirectories)
+                {
+                    // Pending moved folders are turned back into plain transfers and forgotten. This
+                    // way no source folder is deleted for a move that was cut short.
+                    transferRequest.Action = ActionType.Transfer;
+                }
 
-            dateStampUpdateListForDirectories.Clear();
+                dateStampUpdateListForDirectories.Clear();
+            }
 
             // This is introduced due to CloseConnection is not guaranteeing actual stopping of the connection on Windows 7 and 8.0 (Ubuntu works fine).
             // So we will timeout before clearing the transfer manager queue.
@@ -777,8 +787,8 @@ namespace TransferEngine.TransferManagers
             ITransferRequest currentTransferRequest = this.GetNextUnprocessedRequest();
             if (currentTransferRequest != null)
             {
-                // A request picked just before Stop is not run, but it still goes through the
-                // removal and move bookkeeping below.
+                // A request picked just before Stop is not run, but it is still removed below. As
+                // it is not Completed, it does not count toward its moved folder.
                 if (CurrentState != TransferState.Stopping)
                 {
                     if (!transferManager.ProcessTransferRequest(currentTransferRequest))
@@ -797,11 +807,11 @@ namespace TransferEngine.TransferManagers
                 // The flag is reset after the request leaves the queue, so the same object can be
                 // queued again later and still be picked.
                 currentTransferRequest.isProcessed = false;
-                // A folder request counts as a finished child only once it reports Completed. A
-                // moved file always counts, whatever its state, so the parent's count still
-                // reaches zero when a file fails.
-                bool isFolderTransferCompleted = currentTransferRequest.IsFolder && currentTransferRequest.TransferRequestState == TransferRequestState.Completed;
-                if (currentTransferRequest.Action == ActionType.Move && (!currentTransferRequest.IsFolder || isFolderTransferCompleted))
+                // A file or folder request counts as a finished child only once it reports
+                // Completed. A failed child keeps the parent's count above zero, so the source
+                // folder that still holds it is not deleted.
+                bool isTransferCompleted = currentTransferRequest.TransferRequestState == TransferRequestState.Completed;
+                if (currentTransferRequest.Action == ActionType.Move && isTransferCompleted)
                 {
                     this.UpdateDateStampAndDeleteIfThisIsLastRequest(transferManager, currentTransferRequest);
                 }
@@ -828,7 +838,12 @@ namespace TransferEngine.TransferManagers
             // against the moved folders recorded in OnDirectoryExpanded. A request whose parent
             // folder was never recorded, such as a top-level file or a plain copy, ends the walk
             // here.
-            TransferRequest requestToProcess = dateStampUpdateListForDirectories.Find(request => request.Guid == transferRequest.ParentDirectoryInfo.Guid) as TransferRequest;
+            TransferRequest requestToProcess;
+            lock (commonLock)
+            {
+                requestToProcess = dateStampUpdateListForDirectories.Find(request => request.Guid == transferRequest.ParentDirectoryInfo.Guid) as TransferRequest;
+            }
+
             if (requestToProcess == null)
             {
                 return;
@@ -1139,7 +1154,10 @@ namespace TransferEngine.TransferManagers
                 transferManager.CurrentTransferRequest.ParentDirectoryInfo.TotalFilesToTransfer = e.TransferRequests.Count;
                 // Only moves are recorded, because only their source folder is removed after the
                 // last child arrives.
-                dateStampUpdateListForDirectories.Add(transferManager.CurrentTransferRequest);
+                lock (commonLock)
+                {
+                    dateStampUpdateListForDirectories.Add(transferManager.CurrentTransferRequest);
+                }
             }
 
             lock (transferRequestLock)

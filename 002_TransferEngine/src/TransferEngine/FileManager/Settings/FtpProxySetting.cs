@@ -45,8 +45,7 @@ namespace TransferEngine.FileManager.Settings
             Host = string.Empty;
             AuthenticationRequired = false;
             AutoDetect = false;
-            // Enabled and AutoDetect are reset here but are not part of Equals, GetHashCode or
-            // Clone.
+            // Enabled and AutoDetect are reset here but are not part of Equals or GetHashCode.
             Enabled = false;
             Password = string.Empty;
             Port = 0;
@@ -153,10 +152,10 @@ namespace TransferEngine.FileManager.Settings
         /// </summary>
         public object Clone()
         {
-            // Enabled and AutoDetect are not copied, so a clone keeps the false defaults from the
-            // constructor.
             var clonedProxy = new FtpProxySetting
             {
+                Enabled = this.Enabled,
+                AutoDetect = this.AutoDetect,
                 Host = this.Host,
                 Port = this.Port,
                 AuthenticationRequired = this.AuthenticationRequired,

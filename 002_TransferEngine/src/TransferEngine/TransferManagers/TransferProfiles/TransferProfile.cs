@@ -131,7 +131,7 @@ namespace TransferEngine.TransferManagers.TransferProfiles
         {
             // Profiles match on the Equals of their folder settings, not on ProfileGuid or Name.
             return SourceFolder.Equals(transferProfile.SourceFolder) &&
-                   DestinationFolder.Equals(transferProfile.DestinationFolder);
+                   Equals(DestinationFolder, transferProfile.DestinationFolder);
         }
 
         private void RaiseProfileUpdatedEvent(UpdatedProfileProperty updatedProfileProperty)
@@ -149,13 +149,14 @@ namespace TransferEngine.TransferManagers.TransferProfiles
             // Folder settings are cloned so that editing the copy's folders leaves this profile's
             // folders unchanged.
             var sourceFolderSettings = (IFolderSettings)SourceFolder.Clone();
-            var destinationFolderSettings = (IFolderSettings)DestinationFolder.Clone();
+            var destinationFolderSettings = DestinationFolder != null ? (IFolderSettings)DestinationFolder.Clone() : null;
             // The clone gets a new ProfileGuid from the constructor. LastConnectedTime and
             // ProfileUpdated subscribers are not carried over. FileManagerFactory is shared by
             // reference.
             var profileClone =
-                new TransferProfile(Name, sourceFolderSettings, destinationFolderSettings)
+                new TransferProfile(Name, sourceFolderSettings)
                     {
+                        DestinationFolder = destinationFolderSettings,
                         UploadSpeedLimit = UploadSpeedLimit,
                         DownloadSpeedLimit = DownloadSpeedLimit,
                         FileManagerFactory = FileManagerFactory,
