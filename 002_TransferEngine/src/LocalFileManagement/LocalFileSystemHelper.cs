@@ -60,8 +60,9 @@ namespace LocalFileManagement
         }
 
         /// <summary>
-        /// Treats the file as in use when opening it for read/write fails with an IOException;
-        /// other exceptions, such as a missing permission, propagate to the caller.
+        /// Treats the file as in use when opening it for read/write fails with an IOException
+        /// other than a missing file or folder; other exceptions, such as a missing file or a
+        /// missing permission, propagate to the caller.
         /// </summary>
         public bool IsFileInUse(string filePath)
         {
@@ -75,7 +76,7 @@ namespace LocalFileManagement
                     return false;
                 }
             }
-            catch (System.IO.IOException)
+            catch (System.IO.IOException e) when (!(e is System.IO.FileNotFoundException || e is System.IO.DirectoryNotFoundException))
             {
                 // The stream is always null here because the constructor threw before assignment,
                 // so this close never runs.

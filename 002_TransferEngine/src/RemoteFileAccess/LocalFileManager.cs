@@ -1877,9 +1877,10 @@ namespace RemoteFileAccess {
 
             if (disposing)
             {
-                // Abort wakes any retry wait and stops a running copy before the watcher is
-                // released.
+                // Abort wakes any retry wait and stops a running copy before its wait handle and the
+                // watcher are released.
                 this.Abort();
+                this.retryAbortEvent.Dispose();
 
                 if (directoryWatcher != null)
                 {
@@ -2468,11 +2469,12 @@ namespace RemoteFileAccess {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void OnPropertyChanged(PropertyChangedEventArgs e)
         {
-            // The field is read twice, so a handler removed on another thread between the check
-            // and the call can still leave it null.
-            if (propertyChanged != null)
+            // The field is read once, so a handler removed on another thread between the check
+            // and the call cannot leave it null.
+            PropertyChangedEventHandler handler = propertyChanged;
+            if (handler != null)
             {
-                propertyChanged(this, e);
+                handler(this, e);
             }
         }
 

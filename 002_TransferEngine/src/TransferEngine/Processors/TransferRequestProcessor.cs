@@ -181,9 +181,7 @@ namespace TransferEngine.Processors
             this.sourceFileManager = sourceFileManager;
             this.destinationFileManager = destinationFileManager;
             this.transferRequest = transferRequest;
-            // The source name is taken from the destination manager here, unlike the other entry
-            // points.
-            this.transferRequest.SourceName = destinationFileManager.FileManagerName;
+            this.transferRequest.SourceName = sourceFileManager.FileManagerName;
 
             // Local-to-FTP uses the same path as local-to-local, because the destination manager's
             // UploadFile does the actual transfer.
@@ -612,8 +610,8 @@ namespace TransferEngine.Processors
         [System.Diagnostics.DebuggerHidden]
         private static string CreateNewFileName(string fileName)
         {
-            // First get the date.
-            string date = DateTime.Now.ToString("_dd_MM_hh_mm_ss");
+            // First get the date, with the year and a 24-hour clock.
+            string date = DateTime.Now.ToString("_dd_MM_yyyy_HH_mm_ss");
             return System.IO.Path.GetFileNameWithoutExtension(fileName) + date + System.IO.Path.GetExtension(fileName);
         }
 

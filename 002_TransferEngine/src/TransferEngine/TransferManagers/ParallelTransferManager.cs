@@ -938,15 +938,19 @@ namespace TransferEngine.TransferManagers
         {
             // Only one delete thread works at a time. A thread started while another is busy
             // returns at once, and the running one picks up the new requests because it reads the
-            // queue on every pass.
-            if (this.deletionTransferManager.IsBusy)
+            // queue on every pass. The check and the mark are made under the lock, so two
+            // threads cannot both pass it.
+            lock (this.deleteRequestLock)
             {
-                return;
+                if (this.deletionTransferManager.IsBusy)
+                {
+                    return;
+                }
+
+                DeleteInProgress = true;
+
+                this.deletionTransferManager.IsBusy = true;
             }
-
-            DeleteInProgress = true;
-
-            this.deletionTransferManager.IsBusy = true;
             // A delete on a side served by a local file manager runs at once, without opening a
             // connection. Only the first queued request's direction is checked, so the whole batch
             // goes this way.
@@ -1014,9 +1018,12 @@ namespace TransferEngine.TransferManagers
             }
             while (currentTransferRequest != null);
 
-            // The queue is cleared only after every entry has been handed out, so requests added
-            // while the loop ran are either processed or were still unclaimed when the loop ended.
-            this.deleteRequestQueue.Clear();
+            // Only the entries handed out are removed, so a request added after the loop ended
+            // stays queued for the next run.
+            lock (this.deleteRequestLock)
+            {
+                this.deleteRequestQueue.RemoveAll(request => request.isProcessed);
+            }
 
             // A fallback manager's connection belongs to the handler of
             // SingleConnectionModeDetected, so here only the mode is cleared. The own delete

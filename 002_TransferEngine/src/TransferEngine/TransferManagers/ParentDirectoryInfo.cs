@@ -26,6 +26,6 @@ namespace TransferEngine.TransferManagers
         /// This property holds total size of the files to transfer
         /// in a directory.
         /// </summary>
-        public int TotalSize { get; set; }
+        public long TotalSize { get; set; }
     }
 }

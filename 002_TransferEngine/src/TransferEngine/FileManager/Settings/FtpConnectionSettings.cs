@@ -54,9 +54,8 @@ namespace TransferEngine.FileManager.Settings
             }
             set
             {
-                // The upper check uses TotalSeconds > 59, so 59.5 seconds passes while 60 seconds
-                // is rejected, despite the message saying 60 is allowed.
-                if (value.TotalMilliseconds < 0 || value.TotalSeconds > 59)
+                // Accepts 0 through 60 seconds, as the message says.
+                if (value.TotalMilliseconds < 0 || value.TotalSeconds > 60)
                     throw new ArgumentException("Retry interval must be between 0 and 60 seconds, inclusively.");
 
                 _retryInterval = value;
@@ -153,10 +152,11 @@ namespace TransferEngine.FileManager.Settings
 
         public object Clone()
         {
-            // KeepAliveTime is not copied, so the clone carries the constructor default of 25000
-            // instead of the source value.
+            // KeepAliveTime is copied too, so the clone does not fall back to the constructor
+            // default of 25000.
             var clone = new FtpConnectionSettings(Host, Port, UserName, Password)
             {
+                KeepAliveTime = KeepAliveTime,
                 UseAnonymous = UseAnonymous,
                 Protocol = Protocol,
                 Mode = Mode,
