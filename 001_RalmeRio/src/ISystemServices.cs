@@ -4,7 +4,7 @@ using System.ServiceProcess;
 namespace RalmeRio
 {
     /// <summary>
-    /// ISystemServices 定义了系统服务的启动、查询和状态等待操作。
+    /// ISystemServices declares how system services are started, queried and awaited in a status.
     /// </summary>
     public interface ISystemServices
     {
