@@ -8,16 +8,12 @@ namespace FtpTransferSessions
     using FtpTransferCore.TransferRequest;
     using System;
     using System.Collections.Generic;
-    using System.Diagnostics.CodeAnalysis;
-    using System.Runtime.CompilerServices;
 
     internal interface ITransferSession : IDisposable
     {
         event EventHandler<DirConflictResolutionEventArgs> DirConflictOccurred;
 
-        [SpecialName]
         bool IsTransferActive();
-        [SpecialName]
         List<string> GetFileList();
         void QueueTransfer(ITransferRequest request);
         void AbortTransfer();

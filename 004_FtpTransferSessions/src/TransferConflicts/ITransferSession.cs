@@ -6,7 +6,6 @@ using FtpTransferCore.FileFolderConflictResolution;
 using FtpTransferCore.TransferRequest;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace TransferConflicts
 {
@@ -14,10 +13,8 @@ namespace TransferConflicts
     {
 		event EventHandler<DirConflictResolutionEventArgs> DirConflictOccurred;
 
-		[SpecialName]
 		bool IsActive();
 
-		[SpecialName]
 		List<string> PendingFiles();
 
 		void QueueTransfer(ITransferRequest request);
