@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using System.Xml.Serialization;
 
 namespace Menus {
 	#region ToolStripItemTextComparer

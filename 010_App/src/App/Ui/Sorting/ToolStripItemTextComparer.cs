@@ -3,19 +3,12 @@
  * routines can call.
  */
 using System.Collections;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace App.Ui.Sorting
 {
 	internal class ToolStripItemTextComparer : IComparer
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ToolStripItemTextComparer()
-		{
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int Compare(object e, object o)
 		{
 			// An argument that is not a ToolStripItem throws InvalidCastException here.
