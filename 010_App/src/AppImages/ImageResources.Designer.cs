@@ -18,7 +18,7 @@ namespace AppImages {
         private static global::System.Globalization.CultureInfo resourceCulture;
 
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Resources.ResourceManager ResourceLookup {
+        internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
                     global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("TorvaNia.My.Resources.Resources", typeof(ImageResources).Assembly);
@@ -42,7 +42,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap01() {
-            object obj = ImageResources.ResourceLookup.GetObject("FtjPzkpesT", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("FtjPzkpesT", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -50,7 +50,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap02() {
-            object obj = ImageResources.ResourceLookup.GetObject("YpdP29Jt2q", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("YpdP29Jt2q", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -58,7 +58,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap03() {
-            object obj = ImageResources.ResourceLookup.GetObject("KhSPxCJahG", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("KhSPxCJahG", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -66,7 +66,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap04() {
-            object obj = ImageResources.ResourceLookup.GetObject("lrbPBsb8VG", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("lrbPBsb8VG", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -74,7 +74,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap05() {
-            object obj = ImageResources.ResourceLookup.GetObject("POZPd0kpPn", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("POZPd0kpPn", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -82,7 +82,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap06() {
-            object obj = ImageResources.ResourceLookup.GetObject("SiAPxMDGtQ", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("SiAPxMDGtQ", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -90,7 +90,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap07() {
-            object obj = ImageResources.ResourceLookup.GetObject("wUcPnHFaVa", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("wUcPnHFaVa", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -99,7 +99,7 @@ namespace AppImages {
         /// </summary>
         internal static System.Drawing.Bitmap DefaultBitmap {
             get {
-                object obj = ImageResources.ResourceLookup.GetObject("d171E2JmZh", ImageResources.resourceCulture);
+                object obj = ImageResources.ResourceManager.GetObject("d171E2JmZh", ImageResources.resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -108,7 +108,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap08() {
-            object obj = ImageResources.ResourceLookup.GetObject("FrUPsPcCAT", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("FrUPsPcCAT", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -116,7 +116,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap09() {
-            object obj = ImageResources.ResourceLookup.GetObject("o9oPVi2Scq", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("o9oPVi2Scq", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -124,7 +124,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap10() {
-            object obj = ImageResources.ResourceLookup.GetObject("ehmPHjsMoO", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("ehmPHjsMoO", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -132,7 +132,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap11() {
-            object obj = ImageResources.ResourceLookup.GetObject("PipPxuN0gY", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("PipPxuN0gY", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -140,7 +140,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap12() {
-            object obj = ImageResources.ResourceLookup.GetObject("ZoWPZrKryH", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("ZoWPZrKryH", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -148,7 +148,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap13() {
-            object obj = ImageResources.ResourceLookup.GetObject("jJVP7MRnKC", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("jJVP7MRnKC", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -156,7 +156,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap14() {
-            object obj = ImageResources.ResourceLookup.GetObject("pjPPziJIf9", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("pjPPziJIf9", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -164,7 +164,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap15() {
-            object obj = ImageResources.ResourceLookup.GetObject("larWPWxNpi", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("larWPWxNpi", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -172,7 +172,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap16() {
-            object obj = ImageResources.ResourceLookup.GetObject("7K2PQkT5Mh", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("7K2PQkT5Mh", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
 
@@ -180,7 +180,7 @@ namespace AppImages {
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap GetBitmap17() {
-            object obj = ImageResources.ResourceLookup.GetObject("iX7PxWD4Be", ImageResources.resourceCulture);
+            object obj = ImageResources.ResourceManager.GetObject("iX7PxWD4Be", ImageResources.resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
     }
