@@ -230,7 +230,7 @@ namespace TransferEngine.Processors
                 // The source manager is cast here and pushes the file to the destination server.
                 // Both managers must implement IFtpFileManager, or these casts throw
                 // InvalidCastException.
-                IFtpFileManager destinationFtpFileManager = (IFtpFileManager)this.sourceFileManager;
+                IFtpFileManager sourceFtpFileManager = (IFtpFileManager)this.sourceFileManager;
 
                 // Check the file transfer mode and take decisions accordingly.
                 switch (this.transferRequest.FileTransferMode)
@@ -246,7 +246,7 @@ namespace TransferEngine.Processors
                         else
                         {
                             MakeTransferRequestRunning();
-                            destinationFtpFileManager.CopyToAnotherServer((IFtpFileManager)this.destinationFileManager, fileLocation,
+                            sourceFtpFileManager.CopyToAnotherServer((IFtpFileManager)this.destinationFileManager, fileLocation,
                                 newFileLocation);
                         }
                         break;
@@ -255,20 +255,20 @@ namespace TransferEngine.Processors
                         if (this.destinationFileManager.CheckIfFileExists(this.transferRequest.FileName) == true)
                         {
                             MakeTransferRequestRunning();
-                            destinationFtpFileManager.CopyToAnotherServer((IFtpFileManager)this.destinationFileManager,
+                            sourceFtpFileManager.CopyToAnotherServer((IFtpFileManager)this.destinationFileManager,
                                 fileLocation, this.destinationFileManager.CombinePath(
                                     this.transferRequest.DestinationFolderPath, CreateNewFileName(this.transferRequest.FileName)));
                         }
                         else
                         {
                             MakeTransferRequestRunning();
-                            destinationFtpFileManager.CopyToAnotherServer((IFtpFileManager)this.destinationFileManager,
+                            sourceFtpFileManager.CopyToAnotherServer((IFtpFileManager)this.destinationFileManager,
                                 fileLocation, newFileLocation);
                         }
                         break;
                     default:
                         MakeTransferRequestRunning();
-                        destinationFtpFileManager.CopyToAnotherServer((IFtpFileManager)this.destinationFileManager, fileLocation,
+                        sourceFtpFileManager.CopyToAnotherServer((IFtpFileManager)this.destinationFileManager, fileLocation,
                             newFileLocation);
                         break;
                 }
