@@ -273,7 +273,7 @@ namespace FileTransferManagement
             }
             else if (fileManager is IFtpFileManager)
             {
-                ((TransferRequest)request).ErrorMessage = string.Format(request.IsFolder ? LocalizedStrings.LocalizedText035() : LocalizedStrings.LocalizedText025(), fileManager.PreviousErrorMessage);
+                request.ErrorMessage = string.Format(request.IsFolder ? LocalizedStrings.LocalizedText035() : LocalizedStrings.LocalizedText025(), fileManager.PreviousErrorMessage);
             }
             else
             {
@@ -542,7 +542,7 @@ namespace FileTransferManagement
             }
 
             if (fileManager.IsErrorOccurred)
-                ((TransferRequest)request).ErrorMessage = fileManager.PreviousErrorMessage;
+                request.ErrorMessage = fileManager.PreviousErrorMessage;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

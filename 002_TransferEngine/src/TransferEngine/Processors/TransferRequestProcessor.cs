@@ -732,7 +732,7 @@ namespace TransferEngine.Processors
                         this.transferRequest.FileName),
                     DestinationFolderPath = this.destinationFileManager.CombinePath(this.transferRequest.DestinationFolderPath,
                         this.transferRequest.NewFileName),
-                    TotalBytesToTransfer = (long)fileSystemItem.Size
+                    TotalBytesToTransfer = fileSystemItem.Size
                 }))
             {
                 // The parent's Guid links each child back to this folder request.

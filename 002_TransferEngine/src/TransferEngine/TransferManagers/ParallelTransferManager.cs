@@ -955,14 +955,14 @@ namespace TransferEngine.TransferManagers
             // connection. Only the first queued request's direction is checked, so the whole batch
             // goes this way.
             if (deleteRequestQueue.Count > 0 && deleteRequestQueue[0].TransferDirection == TransferDirection.Left 
-                && ((ITransferManager)this.deletionTransferManager).LeftFileManager is TransferEngine.FileManager.ILocalFileManager)
+                && this.deletionTransferManager.LeftFileManager is TransferEngine.FileManager.ILocalFileManager)
             {
                 // This is because SFTP connection could be possibly blocked by other threads.
                 this.ProcessDeleteTransferRequest(deletionTransferManager);
                 return;
             }
             else if (deleteRequestQueue.Count > 0 && deleteRequestQueue[0].TransferDirection == TransferDirection.Right 
-                && ((ITransferManager)this.deletionTransferManager).RightFileManager is TransferEngine.FileManager.ILocalFileManager)
+                && this.deletionTransferManager.RightFileManager is TransferEngine.FileManager.ILocalFileManager)
             {
                 this.ProcessDeleteTransferRequest(deletionTransferManager);
                 return;
