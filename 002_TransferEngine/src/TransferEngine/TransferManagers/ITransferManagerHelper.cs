@@ -5,9 +5,9 @@ namespace TransferEngine.TransferManagers
     /// </summary>
     public interface ITransferManagerHelper
     {
-        bool CheckIsDiskSpaceIsLow(string o);
-        bool IsReadPermissionAvailable(string o);
-        bool IsReadPermissionAvailableForFile(string o);
-        bool IsWritePermissionAvailable(string o);
+        bool CheckIsDiskSpaceIsLow(string path);
+        bool IsReadPermissionAvailable(string path);
+        bool IsReadPermissionAvailableForFile(string path);
+        bool IsWritePermissionAvailable(string path);
     }
 }

@@ -29,26 +29,26 @@ namespace TransferEngine.Validation
             m_DirValidator = IOFactory.Instance.CreateDirectoryValidator();
         }
 
-        public bool CheckIsDiskSpaceIsLow(string o)
+        public bool CheckIsDiskSpaceIsLow(string path)
         {
             // If the native call fails, the free byte count stays 0, so the disk is reported as
             // low.
-            return GetFreeBytesAvailable(o) <= LowDiskSpaceThreshold;
+            return GetFreeBytesAvailable(path) <= LowDiskSpaceThreshold;
         }
 
-        public bool IsReadPermissionAvailable(string o)
+        public bool IsReadPermissionAvailable(string path)
         {
-            if (string.IsNullOrEmpty(o))
-                throw new ArgumentNullException("o");
+            if (string.IsNullOrEmpty(path))
+                throw new ArgumentNullException("path");
 
             // Trimmed so that stray spaces around a pasted path do not make the directory lookup
             // fail.
-            o = o.Trim();
+            path = path.Trim();
             try
             {
                 // Read access is proven by listing subdirectories; a missing folder, a bad path or
                 // denied access all give false.
-                return CanEnumerateDirectories(o);
+                return CanEnumerateDirectories(path);
             }
             catch (ArgumentException)
             {
@@ -64,11 +64,11 @@ namespace TransferEngine.Validation
             }
         }
 
-        public bool IsReadPermissionAvailableForFile(string o)
+        public bool IsReadPermissionAvailableForFile(string path)
         {
             try
             {
-                return m_FileValidator.HasReadAccessToFile(o);
+                return m_FileValidator.HasReadAccessToFile(path);
             }
             catch (PathTooLongException)
             {
@@ -84,33 +84,33 @@ namespace TransferEngine.Validation
             }
         }
 
-        public bool IsWritePermissionAvailable(string o)
+        public bool IsWritePermissionAvailable(string path)
         {
-            return m_DirValidator.IsWritePermissionAvailable(o);
+            return m_DirValidator.IsWritePermissionAvailable(path);
         }
 
-        public bool IsNetworkPath(string o)
+        public bool IsNetworkPath(string path)
         {
             // Only UNC paths starting with two backslashes count; a mapped drive letter is not
             // treated as a network path.
-            return o.StartsWith(@"\\");
+            return path.StartsWith(@"\\");
         }
 
-        private static bool CanEnumerateDirectories(string o)
+        private static bool CanEnumerateDirectories(string path)
         {
-            List<string> directories = Directory.GetDirectories(o).ToList();
+            List<string> directories = Directory.GetDirectories(path).ToList();
             directories.Clear();
             return true;
         }
 
-        private static ulong GetFreeBytesAvailable(string o)
+        private static ulong GetFreeBytesAvailable(string path)
         {
             ulong freeBytesAvailable = 0;
             ulong totalNumberOfBytes = 0;
             ulong totalNumberOfFreeBytes = 0;
             // The drive root is passed, so the free space for the whole volume holding the path is
             // returned.
-            NativeMethods.GetDiskFreeSpaceEx(Path.GetPathRoot(o), ref freeBytesAvailable, ref totalNumberOfBytes, ref totalNumberOfFreeBytes);
+            NativeMethods.GetDiskFreeSpaceEx(Path.GetPathRoot(path), ref freeBytesAvailable, ref totalNumberOfBytes, ref totalNumberOfFreeBytes);
             return freeBytesAvailable;
         }
     }
