@@ -93,7 +93,7 @@ namespace TransferEngine.Validation
         {
             // Only UNC paths starting with two backslashes count; a mapped drive letter is not
             // treated as a network path.
-            return path.StartsWith(@"\\");
+            return path.StartsWith(Language.Constants.NetworkPathIndicator);
         }
 
         private static bool CanEnumerateDirectories(string path)
