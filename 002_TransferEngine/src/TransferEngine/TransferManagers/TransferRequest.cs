@@ -18,7 +18,7 @@ namespace TransferEngine.TransferManagers
         TimeSpan _timeRemaining;
         String _sourceName;
         System.Windows.Media.ImageSource _icon;
-        DateTime  _lastUpdatedTime;
+        DateTime  _retryTime;
 
         PropertyChangedEventHandler _propertyChangedEventHandler;
         /// <summary>
@@ -237,9 +237,9 @@ namespace TransferEngine.TransferManagers
                 _icon = value;
             }
         }
-        static String GetExtension(String o)
+        static String GetExtension(String fileName)
         {
-            return System.IO.Path.GetExtension(o);
+            return System.IO.Path.GetExtension(fileName);
         }
 
         public String Guid
@@ -514,18 +514,18 @@ namespace TransferEngine.TransferManagers
         }
 
         /// <summary>
-        /// Backed by the field named _lastUpdatedTime and raised as "RetryTime".
+        /// Backed by the field _retryTime and raised as "RetryTime".
         /// </summary>
         public DateTime RetryTime
         {
             get
             {
-                return _lastUpdatedTime;
+                return _retryTime;
             }
 
             set
             {
-                _lastUpdatedTime = value;
+                _retryTime = value;
                 this.OnPropertyChanged(new PropertyChangedEventArgs("RetryTime"));
             }
         }
