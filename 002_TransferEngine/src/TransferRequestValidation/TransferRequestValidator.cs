@@ -485,26 +485,26 @@ namespace TransferRequestValidation
         }
 
         /// <summary>
-        /// The dot string is inserted before the extension, and the extension taken from
+        /// The closing parenthesis is inserted before the extension, and the extension taken from
         /// LastIndexOf already begins with a dot. For "a.txt" and i = 2 the result is "a" +
-        /// CopyString + "2" + DotString + ".txt".
+        /// CopyString + "2" + CloseParenthesisString + ".txt".
         /// </summary>
         private static String GenerateNewFileName(ITransferRequest transferRequest, int i)
         {
             String newFileName;
             // Only the last dot splits name and extension, so "a.tar.gz" keeps "a.tar" as the
-            // name. A name with no dot still gets DotString appended.
+            // name. A name with no dot still gets CloseParenthesisString appended.
             if (transferRequest.FileName.Contains('.'))
             {
                 string extension = transferRequest.FileName.Substring(transferRequest.FileName.LastIndexOf('.'));
                 string fileName = transferRequest.FileName.Remove(transferRequest.FileName.LastIndexOf('.'));
 
                 newFileName = String.Format(CultureInfo.InvariantCulture, @"{0}{1}{2}{3}{4}", fileName,
-                                               Constants.CopyString, i.ToString(CultureInfo.InvariantCulture), Constants.DotString, extension);
+                                               Constants.CopyString, i.ToString(CultureInfo.InvariantCulture), Constants.CloseParenthesisString, extension);
             }
             else
                 newFileName = String.Format(CultureInfo.InvariantCulture, @"{0}{1}{2}{3}", transferRequest.FileName,
-                                               Constants.CopyString, i.ToString(CultureInfo.InvariantCulture), Constants.DotString);
+                                               Constants.CopyString, i.ToString(CultureInfo.InvariantCulture), Constants.CloseParenthesisString);
 
             return newFileName;
         }
@@ -533,7 +533,7 @@ namespace TransferRequestValidation
         {
             String newDirectoryName;
             newDirectoryName = String.Format(CultureInfo.InvariantCulture, @"{0}{1}{2}{3}", transferRequest.FileName,
-                                             Constants.CopyString, i.ToString(CultureInfo.InvariantCulture), Constants.DotString);
+                                             Constants.CopyString, i.ToString(CultureInfo.InvariantCulture), Constants.CloseParenthesisString);
             return newDirectoryName;
         }
 

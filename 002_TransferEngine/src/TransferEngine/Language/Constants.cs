@@ -7,7 +7,7 @@ namespace TransferEngine.Language
     internal static class Constants
     {
         internal const string CopyString = " - Copy (";
-        internal const string DotString = ")";
+        internal const string CloseParenthesisString = ")";
         internal const string AccessDeniedMessage = "Access is denied.";
         internal const string NetworkPathIndicator = @"\\";
     }
