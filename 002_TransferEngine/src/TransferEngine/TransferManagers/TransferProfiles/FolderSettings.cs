@@ -117,7 +117,7 @@ namespace TransferEngine.TransferManagers.TransferProfiles
         {
             // Id is not copied, so a clone keeps the default id and will not equal its source
             // under Equals.
-            var clonedProfile = new FolderSettings
+            var clonedFolderSettings = new FolderSettings
             {                
                 Path = Path,
                 Location = Location,
@@ -127,9 +127,9 @@ namespace TransferEngine.TransferManagers.TransferProfiles
             // A clone gets its own FTP settings copy, so later edits to it do not reach the source
             // folder.
             if (FtpSettings != null)
-                clonedProfile.FtpSettings = (IFtpConnectionSettings)FtpSettings.Clone();
+                clonedFolderSettings.FtpSettings = (IFtpConnectionSettings)FtpSettings.Clone();
            
-            return clonedProfile;
+            return clonedFolderSettings;
         }
 
 
