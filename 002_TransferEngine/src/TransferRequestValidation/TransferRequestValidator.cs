@@ -531,10 +531,8 @@ namespace TransferRequestValidation
 
         private static String GenerateNewDirectoryName(ITransferRequest transferRequest, int i)
         {
-            String newDirectoryName;
-            newDirectoryName = String.Format(CultureInfo.InvariantCulture, @"{0}{1}{2}{3}", transferRequest.FileName,
+            return String.Format(CultureInfo.InvariantCulture, @"{0}{1}{2}{3}", transferRequest.FileName,
                                              Constants.CopyString, i.ToString(CultureInfo.InvariantCulture), Constants.CloseParenthesisString);
-            return newDirectoryName;
         }
 
         #endregion
