@@ -24,7 +24,7 @@ namespace Support
 {
     internal static class ResourceKeys
     {
-        internal static string LODM8tTVLv(int key)
+        internal static string GetString(int key)
         {
             return key.ToString(CultureInfo.InvariantCulture);
         }
