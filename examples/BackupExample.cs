@@ -26,7 +26,7 @@ namespace Examples
             }
 
             var page = new BackupProgressPage(new NoMoves());
-            var data = (IBackupDestinationPage) page.GetPageData();
+            var data = (IBackupWizardData) page.GetPageData();
             data.BackupLocation = Path.GetFullPath(args[1]);
             data.BackupFileName = args[2];
             data.SelectedProfiles = ProfileManager.Instance.Profiles;

@@ -37,7 +37,7 @@ namespace Tests
 
         private List<ITransferProfile> RunBackup(string location)
         {
-            var data = (BackupWizard.IBackupDestinationPage) page.GetPageData();
+            var data = (BackupWizard.IBackupWizardData) page.GetPageData();
             data.BackupLocation = location;
             data.BackupFileName = "backup";
             data.SelectedProfiles = new List<ITransferProfile> { Sample("Website"), Sample("Photos") };

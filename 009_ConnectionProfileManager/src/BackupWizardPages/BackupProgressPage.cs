@@ -21,6 +21,7 @@ using DSUtilities.IO;
 using DSUtilities.Net;
 using DSUtilities.Templates.Wizard;
 using AfmDatabaseLayer;
+using BackupWizard;
 
 namespace BackupWizardPages
 {

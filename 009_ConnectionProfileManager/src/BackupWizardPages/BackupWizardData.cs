@@ -3,6 +3,7 @@
  * wizard fills it through the page's GetPageData before the page is shown.
  */
 using System.Collections.Generic;
+using BackupWizard;
 
 namespace BackupWizardPages
 {

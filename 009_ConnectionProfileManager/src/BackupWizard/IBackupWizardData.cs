@@ -9,7 +9,7 @@ using TransferProfiles;
 
 namespace BackupWizard
 {
-	internal interface IBackupDestinationPage : IPageData
+	internal interface IBackupWizardData : IPageData
 	{
 		string BackupLocation { get; set; }
 		string BackupFileName { get; set; }
