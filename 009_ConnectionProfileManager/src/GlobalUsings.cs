@@ -6,11 +6,3 @@
 global using ProfilesImporterPage = ProfilesImportWizard.ProfilesImportPage;
 global using ITransferProfile = TransferEngine.TransferManagers.TransferProfiles.ITransferProfile;
 global using WinApi = App.WindowInterop.WindowNativeMethods;
-
-namespace ConnectionProfileManager.ImportProfiles.ProfilesImporter
-{
-}
-
-namespace TransferProfiles
-{
-}

@@ -5,7 +5,6 @@
 using DSUtilities.Templates.Wizard;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using TransferProfiles;
 
 namespace BackupWizard
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using AfmDatabaseLayer;
 using ConnectionProfileManager.ImportProfiles.ProfilesRetriever;
 using ConnectionProfileManager.ImportProfiles.BackupFilesRetriever;
-using ConnectionProfileManager.ImportProfiles.ProfilesImporter;
 using DSUtilities.Templates.Wizard;
 
 namespace ConnectionProfileManager.ImportProfiles

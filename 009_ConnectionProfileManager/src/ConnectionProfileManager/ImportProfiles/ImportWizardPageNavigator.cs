@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using ConnectionProfileManager.ImportProfiles.BackupFilesRetriever;
-using ConnectionProfileManager.ImportProfiles.ProfilesImporter;
 using ConnectionProfileManager.ImportProfiles.ProfilesRetriever;
 using DSUtilities.Templates.Wizard;
 
