@@ -69,13 +69,13 @@ namespace ConnectionProfileManager.ImportProfiles
         private void BackupFilesRetrieverPageBackupFileDoubleClicked(object sender, EventArgs e)
         {
             // A double click on a backup file acts as a press of Next.
-            BackButtonPerform();
+            NextButtonPerform();
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void BackButtonPerform()
+        private void NextButtonPerform()
         {
-            // Moves forward despite the method name; NextButtonClick uses the same path.
+            // NextButtonClick uses the same path.
             IPage nextPage = _importWizard.MoveNext();
             if (NotNullPage(nextPage))
             {
@@ -183,7 +183,7 @@ namespace ConnectionProfileManager.ImportProfiles
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void NextButtonClick()
         {
-            BackButtonPerform();
+            NextButtonPerform();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
