@@ -28,12 +28,10 @@ namespace ConnectionProfileManager.ImportProfiles
             // implementation of a page interface falls through to null.
             if (_importWizard.CurrentPage is BackupFilesRetrieverPage)
             {
-                var retrieverPage = _importWizard.GetPage(typeof (ProfilesRetrieverPage));
-                return retrieverPage;
+                return _importWizard.GetPage(typeof(ProfilesRetrieverPage));
             }
 
-            var profileRetrieverPage = _importWizard.CurrentPage as ProfilesRetrieverPage;
-            return profileRetrieverPage != null ? _importWizard.GetPage(typeof(ProfilesImporterPage)) : null;
+            return _importWizard.CurrentPage is ProfilesRetrieverPage ? _importWizard.GetPage(typeof(ProfilesImporterPage)) : null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
