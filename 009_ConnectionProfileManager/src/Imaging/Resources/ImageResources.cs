@@ -53,64 +53,64 @@ namespace Imaging.Resources
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static System.Drawing.Bitmap GetBitmap1()
         {
-            object e = ResourceManager.GetObject(ResourceKeys.GetString(16808), resourceCulture);
-            return ((System.Drawing.Bitmap)(e));
+            object obj = ResourceManager.GetObject(ResourceKeys.GetString(16808), resourceCulture);
+            return ((System.Drawing.Bitmap)(obj));
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static System.Drawing.Bitmap GetBitmap2()
         {
-            object e = ResourceManager.GetObject(ResourceKeys.GetString(16835), resourceCulture);
-            return ((System.Drawing.Bitmap)(e));
+            object obj = ResourceManager.GetObject(ResourceKeys.GetString(16835), resourceCulture);
+            return ((System.Drawing.Bitmap)(obj));
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static System.Drawing.Bitmap GetBitmap3()
         {
-            object e = ResourceManager.GetObject(ResourceKeys.GetString(16862), resourceCulture);
-            return ((System.Drawing.Bitmap)(e));
+            object obj = ResourceManager.GetObject(ResourceKeys.GetString(16862), resourceCulture);
+            return ((System.Drawing.Bitmap)(obj));
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static System.Drawing.Bitmap GetBitmap4()
         {
-            object e = ResourceManager.GetObject(ResourceKeys.GetString(16907), resourceCulture);
-            return ((System.Drawing.Bitmap)(e));
+            object obj = ResourceManager.GetObject(ResourceKeys.GetString(16907), resourceCulture);
+            return ((System.Drawing.Bitmap)(obj));
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static System.Drawing.Bitmap GetBitmap5()
         {
-            object e = ResourceManager.GetObject(ResourceKeys.GetString(16952), resourceCulture);
-            return ((System.Drawing.Bitmap)(e));
+            object obj = ResourceManager.GetObject(ResourceKeys.GetString(16952), resourceCulture);
+            return ((System.Drawing.Bitmap)(obj));
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static System.Drawing.Bitmap GetBitmap6()
         {
-            object e = ResourceManager.GetObject(ResourceKeys.GetString(16997), resourceCulture);
-            return ((System.Drawing.Bitmap)(e));
+            object obj = ResourceManager.GetObject(ResourceKeys.GetString(16997), resourceCulture);
+            return ((System.Drawing.Bitmap)(obj));
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static System.Drawing.Bitmap GetBitmap7()
         {
-            object e = ResourceManager.GetObject(ResourceKeys.GetString(17034), resourceCulture);
-            return ((System.Drawing.Bitmap)(e));
+            object obj = ResourceManager.GetObject(ResourceKeys.GetString(17034), resourceCulture);
+            return ((System.Drawing.Bitmap)(obj));
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static System.Drawing.Bitmap GetBitmap8()
         {
-            object e = ResourceManager.GetObject(ResourceKeys.GetString(17071), resourceCulture);
-            return ((System.Drawing.Bitmap)(e));
+            object obj = ResourceManager.GetObject(ResourceKeys.GetString(17071), resourceCulture);
+            return ((System.Drawing.Bitmap)(obj));
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static System.Drawing.Bitmap GetBitmap9()
         {
-            object e = ResourceManager.GetObject(ResourceKeys.GetString(17108), resourceCulture);
-            return ((System.Drawing.Bitmap)(e));
+            object obj = ResourceManager.GetObject(ResourceKeys.GetString(17108), resourceCulture);
+            return ((System.Drawing.Bitmap)(obj));
         }
     }
 }
