@@ -12,9 +12,9 @@ namespace FinishNavigation
         //--------------------------------------------------------------------
         //                        Constructors
         //--------------------------------------------------------------------
-        internal LastPageNavigator(Wizard e)
+        internal LastPageNavigator(Wizard wizard)
         {
-            Wizard = e;
+            Wizard = wizard;
         } // constructor
 
         //--------------------------------------------------------------------
@@ -29,10 +29,10 @@ namespace FinishNavigation
 
         public override IPage MoveBack()
         {
-            IPage file = Wizard.GetPage(typeof(PreviousPage));
+            IPage previousPage = Wizard.GetPage(typeof(PreviousPage));
             // ProfilePage is hidden on every back move, and this navigator never shows it again.
             Wizard.GetPage(typeof(ProfilePage)).HidePage();
-            return file;
+            return previousPage;
         } // MoveBack        
     } // LastPageNavigator    
 } // Namespace FinishNavigation

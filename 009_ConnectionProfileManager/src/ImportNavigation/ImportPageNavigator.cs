@@ -12,9 +12,9 @@ namespace ImportNavigation
         //--------------------------------------------------------------------
         //                        Constructors
         //--------------------------------------------------------------------
-        public ImportPageNavigator(Wizard e)
+        public ImportPageNavigator(Wizard wizard)
         {
-            Wizard = e;
+            Wizard = wizard;
         } // constructor
 
         //--------------------------------------------------------------------
@@ -24,13 +24,13 @@ namespace ImportNavigation
         {
             // The cast requires the current page's data to be ImportSourceData; any other type
             // throws InvalidCastException.
-            ImportSourceData file = (ImportSourceData)Wizard.CurrentPage.GetPageData();
+            ImportSourceData sourceData = (ImportSourceData)Wizard.CurrentPage.GetPageData();
             IPage page = Wizard.GetPage(typeof(ImportPage));
             // ImportPage's data must implement IImportPageModel, or this cast throws before
             // anything is copied or hidden.
-            IImportPageModel pd = (IImportPageModel)page.GetPageData();
-            pd.ImportFileName = file.ImportFileName;
-            pd.ImportFilePath = file.ImportFilePath;
+            IImportPageModel pageModel = (IImportPageModel)page.GetPageData();
+            pageModel.ImportFileName = sourceData.ImportFileName;
+            pageModel.ImportFilePath = sourceData.ImportFilePath;
             // Both pages are hidden on every forward move, so they are skipped afterwards; this
             // navigator never shows them again.
             Wizard.GetPage(typeof(ConnectionPage)).HidePage();
