@@ -370,11 +370,11 @@ namespace BackupWizardPages
 
             // Shows a halfway count during the write: with 5 profiles the first value is 2, and
             // with 1 profile integer division gives 0, which is shown as 1.
-            int view = profilesCount / 2;
+            int halfCount = profilesCount / 2;
             profilesCountLabel.Text =
                 string.Format(
                     CultureInfo.InvariantCulture, UiText.ProfileCountFormat(),
-                    view == 0 ? 1 : view, profilesCount);
+                    halfCount == 0 ? 1 : halfCount, profilesCount);
         }
 
         private void IncrementProgress(int value)
