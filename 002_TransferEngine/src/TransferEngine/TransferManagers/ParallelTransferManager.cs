@@ -155,19 +155,19 @@ namespace TransferEngine.TransferManagers
                             // Each move into Running increments the counter, and leaving Running
                             // for Idle or Stopping decrements it. Dispose decrements it when still
                             // Running. A direct change from Running to Stopped does not decrement.
-                            RFub2kq7OkU1KKkZvA.KGintfofKtwfjE960e.Decrement();
+                            RunningTransferManagerCounter.Decrement();
                         }
 
                         break;
                     case TransferState.Running:
                         // This increments on every set to Running. StartTransfers sets Running
                         // only when the state is not already Running.
-                        RFub2kq7OkU1KKkZvA.KGintfofKtwfjE960e.Increment();
+                        RunningTransferManagerCounter.Increment();
                         break;
                     case TransferState.Stopping:
                         if (this.currentState == TransferState.Running)
                         {
-                            RFub2kq7OkU1KKkZvA.KGintfofKtwfjE960e.Decrement();
+                            RunningTransferManagerCounter.Decrement();
                         }
 
                         break;
@@ -732,7 +732,7 @@ namespace TransferEngine.TransferManagers
             {
                 // Each loop pass waits the number of milliseconds returned by GetCounter before
                 // picking. When this returns zero there is no pause.
-                System.Threading.Thread.Sleep(RFub2kq7OkU1KKkZvA.KGintfofKtwfjE960e.GetCounter());
+                System.Threading.Thread.Sleep(RunningTransferManagerCounter.GetCounter());
 
                 // Stop is checked before each pick. A worker leaving here skips the connection
                 // close and the IsBusy reset below, and StopTransfers does those instead.
@@ -1290,7 +1290,7 @@ namespace TransferEngine.TransferManagers
             // This balances the counter increment of a run that was never stopped.
             if (CurrentState == TransferState.Running)
             {
-                RFub2kq7OkU1KKkZvA.KGintfofKtwfjE960e.Decrement();
+                RunningTransferManagerCounter.Decrement();
             }
                 
             if (disposing)

@@ -1,12 +1,12 @@
 using System.Threading;
 
-namespace RFub2kq7OkU1KKkZvA
+namespace TransferEngine.TransferManagers
 {
     /// <summary>
     /// Counts the parallel transfer managers running in this process. Workers sleep this many
     /// milliseconds before each pick, so the count never drops below zero.
     /// </summary>
-    internal static class KGintfofKtwfjE960e
+    internal static class RunningTransferManagerCounter
     {
         private static int counter;
 
