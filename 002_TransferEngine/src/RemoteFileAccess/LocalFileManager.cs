@@ -700,7 +700,7 @@ namespace RemoteFileAccess {
         /// RenameDirectory or RenameFile. Those helpers clear IsBusy on every path.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public bool JV22xUppOZ(string oldName, string newName)
+        public bool Rename(string oldName, string newName)
         {
             string oldPath, newPath;
 
@@ -879,7 +879,7 @@ namespace RemoteFileAccess {
                 return false;
             }
 
-            // Unlike JV22xUppOZ, the kind of item comes from the caller and is not checked on
+            // Unlike the other Rename, the kind of item comes from the caller and is not checked on
             // disk.
             return isDirectory ? RenameDirectory(oldPath, newPath) : RenameFile(oldPath, newPath);
         }
