@@ -259,14 +259,12 @@ namespace RemoteFileAccess {
             }
             else
             {
-                string workingDirectory;
-
                 // Paths that do not start with the shared network prefix count as connected
                 // straight away, with no network check or retry, and IsBusy is never set.
                 if (!directoryPath.StartsWith(ResourceLookup.StringLookup.Ir6sLQTWfb(9434)))
                 {
-                    this.CurrentSelectedDirectory = workingDirectory = directoryPath;
-                    this.CurrentWorkingDirectory = workingDirectory;
+                    this.CurrentSelectedDirectory = directoryPath;
+                    this.CurrentWorkingDirectory = directoryPath;
                     
                     // ConnectionStatusChanged is raised only when the status really changes to
                     // LoggedIn.
@@ -281,8 +279,8 @@ namespace RemoteFileAccess {
 
                 this.IsBusy = true;
 
-                this.CurrentSelectedDirectory = workingDirectory = directoryPath;
-                this.CurrentWorkingDirectory = workingDirectory;
+                this.CurrentSelectedDirectory = directoryPath;
+                this.CurrentWorkingDirectory = directoryPath;
                 
                 // The abort event is replaced before each network open. On an AutoResetEvent a Set
                 // with no waiter stays signalled, and an Abort left over from earlier would
@@ -1120,7 +1118,6 @@ namespace RemoteFileAccess {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool TransferFile(TransferFileAction transferFileAction, TransferFileDetails transferFileDetails)
         {
-            bool isSuccessful;
             string sourceFilePath;
 
             // The directory change runs before the in-progress check. It takes effect even when
@@ -1146,9 +1143,7 @@ namespace RemoteFileAccess {
 
             this.isTransferInProgress = false;
 
-            isSuccessful = !this.IsErrorOccurred;
-
-            return isSuccessful;
+            return !this.IsErrorOccurred;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1317,7 +1312,6 @@ namespace RemoteFileAccess {
         public decimal GetFileSize(string fileName)
         {
             long length;
-            decimal result;
 
             if (string.IsNullOrEmpty(fileName))
             {
@@ -1327,8 +1321,7 @@ namespace RemoteFileAccess {
             if (this.IsBusy)
             {
                 this.RaiseError(LocalizedStrings.CtWOKOTS9P());
-                result = new decimal(0);
-                return result;
+                return 0;
             }
 
             this.IsBusy = true;
@@ -1337,8 +1330,7 @@ namespace RemoteFileAccess {
             {
                 length = FileSystemUtilities.File.GetLength(CombinePath(CurrentWorkingDirectory, fileName));
                 this.IsBusy = false;
-                result = length;
-                return result;
+                return length;
             }
             catch (ArgumentException)
             {
@@ -1358,9 +1350,7 @@ namespace RemoteFileAccess {
 
             this.IsBusy = false;
 
-            result = new decimal(0);
-        
-            return result;
+            return 0;
         }
         
         /// <summary>
@@ -1370,7 +1360,6 @@ namespace RemoteFileAccess {
         public DateTime GetModifiedFileTime(string fileName)
         {
             DateTime modifiedTime;
-            DateTime result;
             
             if (string.IsNullOrEmpty(fileName))
             {
@@ -1380,8 +1369,7 @@ namespace RemoteFileAccess {
             if (this.IsBusy)
             {
                 this.RaiseError(LocalizedStrings.CtWOKOTS9P());
-                result = DateTime.MinValue;
-                return result;
+                return DateTime.MinValue;
             }
 
             try
@@ -1389,8 +1377,7 @@ namespace RemoteFileAccess {
                 this.IsBusy = true;
                 modifiedTime = FileSystemUtilities.File.GetModifiedTime(CombinePath(CurrentWorkingDirectory, fileName));
                 this.IsBusy = false;
-                result = modifiedTime;
-                return result;
+                return modifiedTime;
             }
             catch (ArgumentException)
             {
@@ -1410,9 +1397,7 @@ namespace RemoteFileAccess {
 
             this.IsBusy = false;
 
-            result = DateTime.MinValue;
-
-            return result;
+            return DateTime.MinValue;
         }
 
         /// <summary>
@@ -1424,7 +1409,6 @@ namespace RemoteFileAccess {
         public bool DirectoryExists(string directoryPath)
         {
             bool exists;
-            bool result;
             
             if (string.IsNullOrEmpty(directoryPath))
             {
@@ -1434,8 +1418,7 @@ namespace RemoteFileAccess {
             if (this.IsBusy)
             {
                 this.RaiseError(LocalizedStrings.CtWOKOTS9P());
-                result = false;
-                return result;
+                return false;
             }
 
             this.IsBusy = true;
@@ -1444,24 +1427,21 @@ namespace RemoteFileAccess {
             {
                 exists = localFileManagerHelper.DirectoryExists(CombinePath(CurrentWorkingDirectory, directoryPath));
                 this.IsBusy = false;
-                result = exists;
-                return result;
+                return exists;
             }
             catch (AggregateException)
             {
             }
 
             this.IsBusy = false;
-            result = false;
 
-            return result;
+            return false;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool CheckIfFileExists(string fileName)
         {
             bool exists;
-            bool result;
 
             if (string.IsNullOrEmpty(fileName))
             {
@@ -1471,8 +1451,7 @@ namespace RemoteFileAccess {
             if (this.IsBusy)
             {
                 this.RaiseError(LocalizedStrings.CtWOKOTS9P());
-                result = false;
-                return result;
+                return false;
             }
 
             this.IsBusy = true;
@@ -1482,8 +1461,7 @@ namespace RemoteFileAccess {
 
                 exists = FileSystemUtilities.File.Exists(CombinePath(CurrentWorkingDirectory, fileName));
                 this.IsBusy = false;
-                result = exists;
-                return result;
+                return exists;
 
             }
             catch (AggregateException)
@@ -1491,9 +1469,8 @@ namespace RemoteFileAccess {
             }
 
             this.IsBusy = false;
-            result = false;
 
-            return result;
+            return false;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
