@@ -379,8 +379,8 @@ namespace RemoteFileAccess {
                 {
                     // The file is created empty and closed at once, so no handle stays open for
                     // later rename or delete calls.
-                    System.IO.FileStream test = System.IO.File.Create(FileSystemUtilities.Path.Combine(CurrentSelectedDirectory, fileName));
-                    test.Close();
+                    System.IO.FileStream textDocument = System.IO.File.Create(FileSystemUtilities.Path.Combine(CurrentSelectedDirectory, fileName));
+                    textDocument.Close();
 
                     this.OnLogMessageArrived(new LogMessageArrivedEventArgs(string.Format(CultureInfo.InvariantCulture,
                         LocalizedStrings.LocalizedText054(), this.CurrentSelectedDirectory, fileName)));
