@@ -1720,7 +1720,7 @@ namespace RemoteFileAccess {
                             // The percentage is cut down to a whole number before it is stored as
                             // a double. For example, 1500 of 4000 bytes gives 37.5, which becomes
                             // 37.
-                            double percent = (int)((double)uploaded / (double)fileLength * 100d);
+                            double percent = (int)((double)uploaded / fileLength * 100d);
                             this.OnTransferProgressChanged(new TransferProgressChangedEventArgs(TransferAction.Uploading,
                                 destinationFilePath, percent, fileLength, uploaded, 0L));
                         };
