@@ -96,7 +96,7 @@ namespace FileTransferManagement
             this.logMessageLock = new object();
             this.transferRequestProcessor = TransferManagerFactory.CreateTransferRequestProcessor();
             if (transferProfile == null)
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(8650));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(8650));
             this.TransferProfile = transferProfile;
             this.transferRequestValidator = TransferManagerFactory.CreateTransferRequestValidator(transferProfile);
             this.IsCertificateValidatedByUser = false;
@@ -112,9 +112,9 @@ namespace FileTransferManagement
             this.logMessageLock = new object();
             this.transferRequestProcessor = TransferManagerFactory.CreateTransferRequestProcessor();
             if (transferProfile == null)
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(8650));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(8650));
             if (fileManager == null)
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(8684));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(8684));
             this.TransferProfile = transferProfile;
             this.LeftFileManager = this.RightFileManager = fileManager;
             this.transferRequestValidator = TransferManagerFactory.CreateTransferRequestValidator(transferProfile);
@@ -129,11 +129,11 @@ namespace FileTransferManagement
             this.logMessageLock = new object();
             this.transferRequestProcessor = TransferManagerFactory.CreateTransferRequestProcessor();
             if (transferProfile == null)
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(8650));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(8650));
             if (leftFileManager == null)
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(8684));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(8684));
             if (rightFileManager == null)
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(8718));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(8718));
             this.TransferProfile = transferProfile;
             this.LeftFileManager = leftFileManager;
             this.RightFileManager = rightFileManager;
@@ -477,7 +477,7 @@ namespace FileTransferManagement
                     this.TransferProfile.LastConnectedTime = LocalizedStrings.LocalizedText074();
                     break;
                 case ConnectionStatus.LoggedIn:
-                    this.TransferProfile.LastConnectedTime = DateTime.Now.ToString(ResourceLookup.StringLookup.Ir6sLQTWfb(8754));
+                    this.TransferProfile.LastConnectedTime = DateTime.Now.ToString(ResourceLookup.StringLookup.DecodeString(8754));
                     break;
                 default:
                     this.TransferProfile.LastConnectedTime = LocalizedStrings.LocalizedText074();
@@ -566,7 +566,7 @@ namespace FileTransferManagement
             if (folderSettings.Type == FolderType.System)
             {
                 var fileManager = FileManagerFactory.Instance.CreateLocalFileManager();
-                fileManager.FileManagerName = string.Format(ResourceLookup.StringLookup.Ir6sLQTWfb(8800), Environment.UserName);
+                fileManager.FileManagerName = string.Format(ResourceLookup.StringLookup.DecodeString(8800), Environment.UserName);
                 fileManager.ChangeCurrentWorkingDirectory(folderSettings.Path);
                 return fileManager;
             }
@@ -617,7 +617,7 @@ namespace FileTransferManagement
         {
             if (this.CurrentTransferRequest.TransferRequestState == TransferRequestState.Stopped)
                 return;
-            var msg = string.Format(ResourceLookup.StringLookup.Ir6sLQTWfb(8818), LocalizedStrings.LocalizedText071(), e.Message);
+            var msg = string.Format(ResourceLookup.StringLookup.DecodeString(8818), LocalizedStrings.LocalizedText071(), e.Message);
             this.CurrentTransferRequest.ErrorMessage = msg;
             this.CurrentTransferRequest.TransferRequestState = TransferRequestState.Failed;
             this.OnLogMessageArrived(new LogArrivedEventArgs(msg, e.LogType, e.ErrorSource));
@@ -634,7 +634,7 @@ namespace FileTransferManagement
             }
             else
             {
-                var msg = string.Format(ResourceLookup.StringLookup.Ir6sLQTWfb(8818), LocalizedStrings.LocalizedText071(), e.ErrorMessage);
+                var msg = string.Format(ResourceLookup.StringLookup.DecodeString(8818), LocalizedStrings.LocalizedText071(), e.ErrorMessage);
                 this.CurrentTransferRequest.ErrorMessage = msg;
                 this.CurrentTransferRequest.TransferRequestState = TransferRequestState.Failed;
                 this.OnLogMessageArrived(new LogArrivedEventArgs(msg, LogMessageType.Error, this.CurrentTransferRequest.SourceName));
@@ -679,7 +679,7 @@ namespace FileTransferManagement
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void OnFileManagerPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (!e.PropertyName.Equals(ResourceLookup.StringLookup.Ir6sLQTWfb(76)))
+            if (!e.PropertyName.Equals(ResourceLookup.StringLookup.DecodeString(76)))
                 return;
             var fileManager = (IFileManager)sender;
             if (fileManager.CurrentState == FileManagerState.Resumed)

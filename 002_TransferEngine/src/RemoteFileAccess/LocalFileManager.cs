@@ -52,7 +52,7 @@ namespace RemoteFileAccess {
 
             if (string.IsNullOrEmpty(directoryPath))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(9552));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(9552));
             }
 
             this.localFileManagerHelper = new LocalFileSystemHelper();
@@ -89,7 +89,7 @@ namespace RemoteFileAccess {
 
             if (string.IsNullOrEmpty(directoryPath))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(9552));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(9552));
             }
 
             this.localFileManagerHelper = localFileManagerHelper;
@@ -116,7 +116,7 @@ namespace RemoteFileAccess {
             set
             {
                 this.currentState = value;
-                this.OnPropertyChanged(new PropertyChangedEventArgs(ResourceLookup.StringLookup.Ir6sLQTWfb(76)));
+                this.OnPropertyChanged(new PropertyChangedEventArgs(ResourceLookup.StringLookup.DecodeString(76)));
             }
         }
 
@@ -168,7 +168,7 @@ namespace RemoteFileAccess {
             {
                 this.currentWorkingDirectory = value;
                 this.CurrentSelectedDirectory = value;
-                this.OnPropertyChanged(new PropertyChangedEventArgs(ResourceLookup.StringLookup.Ir6sLQTWfb(9596)));
+                this.OnPropertyChanged(new PropertyChangedEventArgs(ResourceLookup.StringLookup.DecodeString(9596)));
             }
         }
 
@@ -184,7 +184,7 @@ namespace RemoteFileAccess {
             private set
             {
                 this.currentSelectedDirectory = value;
-                this.OnPropertyChanged(new PropertyChangedEventArgs(ResourceLookup.StringLookup.Ir6sLQTWfb(9646)));
+                this.OnPropertyChanged(new PropertyChangedEventArgs(ResourceLookup.StringLookup.DecodeString(9646)));
             }
         }
 
@@ -208,7 +208,7 @@ namespace RemoteFileAccess {
             private set
             {
                 this.isBusy = value;
-                this.OnPropertyChanged(new PropertyChangedEventArgs(ResourceLookup.StringLookup.Ir6sLQTWfb(9698)));
+                this.OnPropertyChanged(new PropertyChangedEventArgs(ResourceLookup.StringLookup.DecodeString(9698)));
             }
         }
 
@@ -261,7 +261,7 @@ namespace RemoteFileAccess {
             {
                 // Paths that do not start with the shared network prefix count as connected
                 // straight away, with no network check or retry, and IsBusy is never set.
-                if (!directoryPath.StartsWith(ResourceLookup.StringLookup.Ir6sLQTWfb(9434)))
+                if (!directoryPath.StartsWith(ResourceLookup.StringLookup.DecodeString(9434)))
                 {
                     this.CurrentSelectedDirectory = directoryPath;
                     this.CurrentWorkingDirectory = directoryPath;
@@ -338,7 +338,7 @@ namespace RemoteFileAccess {
                 // manages IsBusy itself.
                 if (!this.DirectoryExists(CurrentSelectedDirectory))
                 {
-                    if (CurrentSelectedDirectory.StartsWith(ResourceLookup.StringLookup.Ir6sLQTWfb(9434)) && !NetworkInterface.GetIsNetworkAvailable())
+                    if (CurrentSelectedDirectory.StartsWith(ResourceLookup.StringLookup.DecodeString(9434)) && !NetworkInterface.GetIsNetworkAvailable())
                     {
                         message = string.Format
                         (LocalizedStrings.LocalizedText099(),
@@ -436,7 +436,7 @@ namespace RemoteFileAccess {
         {
             // Paths with this prefix always pass. Other paths need more than 10000 bytes free on
             // their drive.
-            if (directoryPath.StartsWith(ResourceLookup.StringLookup.Ir6sLQTWfb(9714)))
+            if (directoryPath.StartsWith(ResourceLookup.StringLookup.DecodeString(9714)))
             {
                 return true;
             }
@@ -457,7 +457,7 @@ namespace RemoteFileAccess {
 
             root = root.TrimEnd(new char[] { '\\' });
             this.RaiseError(string.Format
-            (LocalizedStrings.LocalizedText092(), string.Format(ResourceLookup.StringLookup.Ir6sLQTWfb(9722), root)));
+            (LocalizedStrings.LocalizedText092(), string.Format(ResourceLookup.StringLookup.DecodeString(9722), root)));
 
             return false;
         }
@@ -485,7 +485,7 @@ namespace RemoteFileAccess {
 
             if (string.IsNullOrEmpty(directoryName))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(9758));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(9758));
             }
 
             directoryName = directoryName.Trim();
@@ -607,7 +607,7 @@ namespace RemoteFileAccess {
 
             // The free-space check is skipped for paths with the network prefix. A local drive
             // with 100 MiB (104,857,600 bytes) or less free is refused.
-            if (!(CurrentWorkingDirectory.StartsWith(ResourceLookup.StringLookup.Ir6sLQTWfb(9434))))
+            if (!(CurrentWorkingDirectory.StartsWith(ResourceLookup.StringLookup.DecodeString(9434))))
             {
                 freeSpace = GetAvailableFreeSpace(CurrentWorkingDirectory);
                 if (freeSpace <= 100 * 1024 * 1024)
@@ -632,7 +632,7 @@ namespace RemoteFileAccess {
         {
             if (string.IsNullOrEmpty(directoryPath))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(9794));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(9794));
             }
             
             directoryPath = directoryPath.Trim();
@@ -686,7 +686,7 @@ namespace RemoteFileAccess {
             }
             catch (NotSupportedException)
             {
-                this.RaiseError(ResourceLookup.StringLookup.Ir6sLQTWfb(9384));
+                this.RaiseError(ResourceLookup.StringLookup.DecodeString(9384));
             }
 
             this.IsBusy = false;
@@ -704,12 +704,12 @@ namespace RemoteFileAccess {
 
             if (string.IsNullOrEmpty(oldName))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(9830));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(9830));
             }
 
             if (string.IsNullOrEmpty(newName))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(9850));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(9850));
             }
 
             this.ResetError();
@@ -823,7 +823,7 @@ namespace RemoteFileAccess {
             string newNameWithoutExtension = dotIndex > -1 ? newName.Remove(dotIndex) : newName;
             string oldPath, newPath;
 
-            if (Regex.IsMatch(oldName, ResourceLookup.StringLookup.Ir6sLQTWfb(9866)))
+            if (Regex.IsMatch(oldName, ResourceLookup.StringLookup.DecodeString(9866)))
             {
                 string message;
 
@@ -844,7 +844,7 @@ namespace RemoteFileAccess {
                 return false;
             }
 
-            if (Regex.IsMatch(newName, ResourceLookup.StringLookup.Ir6sLQTWfb(9866)))
+            if (Regex.IsMatch(newName, ResourceLookup.StringLookup.DecodeString(9866)))
             {
                 string message;
 
@@ -887,7 +887,7 @@ namespace RemoteFileAccess {
         {
             if (string.IsNullOrEmpty(directoryName))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(9948));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(9948));
             }
 
             // DirectoryExists manages IsBusy on its own, so both existence checks come before the
@@ -1022,7 +1022,7 @@ namespace RemoteFileAccess {
 
             if (string.IsNullOrEmpty(fileName))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(9978));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(9978));
             }
 
             this.ResetError();
@@ -1035,7 +1035,7 @@ namespace RemoteFileAccess {
 
             if (this.DirectoryExists(CurrentSelectedDirectory) == false)
             {
-                if (CurrentSelectedDirectory.StartsWith(ResourceLookup.StringLookup.Ir6sLQTWfb(9434)) && !NetworkInterface.GetIsNetworkAvailable())
+                if (CurrentSelectedDirectory.StartsWith(ResourceLookup.StringLookup.DecodeString(9434)) && !NetworkInterface.GetIsNetworkAvailable())
                 {
                     this.RaiseError(string.Format(LocalizedStrings.LocalizedText024()
                     , CurrentSelectedDirectory, fileName));
@@ -1077,7 +1077,7 @@ namespace RemoteFileAccess {
 
             if (moveFileParameters == null)
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(9998));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(9998));
             }
 
             this.ChangeCurrentWorkingDirectory(moveFileParameters.DestinationDirectoryPath);
@@ -1157,7 +1157,7 @@ namespace RemoteFileAccess {
         {
             if (string.IsNullOrEmpty(newWorkingDirPath))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(10038));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(10038));
             }
 
             // The selected directory changes even when the busy check below refuses the change.
@@ -1269,7 +1269,7 @@ namespace RemoteFileAccess {
                 ThreadStart openConnection = () => this.OpenConnection(newWorkingDirPath);
 
                 openConnectionThread
-                    = new System.Threading.Thread(openConnection) { Name = ResourceLookup.StringLookup.Ir6sLQTWfb(10076), IsBackground = true };
+                    = new System.Threading.Thread(openConnection) { Name = ResourceLookup.StringLookup.DecodeString(10076), IsBackground = true };
 
                 openConnectionThread.Start();
                 // The error flag is set even though no message is raised. Callers that check
@@ -1285,7 +1285,7 @@ namespace RemoteFileAccess {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static bool IsNetworkPath(string path)
         {
-            return path.StartsWith(ResourceLookup.StringLookup.Ir6sLQTWfb(9434));
+            return path.StartsWith(ResourceLookup.StringLookup.DecodeString(9434));
         }
 
         /// <summary>
@@ -1315,7 +1315,7 @@ namespace RemoteFileAccess {
 
             if (string.IsNullOrEmpty(fileName))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(9978));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(9978));
             }
 
             if (this.IsBusy)
@@ -1363,7 +1363,7 @@ namespace RemoteFileAccess {
             
             if (string.IsNullOrEmpty(fileName))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(9978));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(9978));
             }
 
             if (this.IsBusy)
@@ -1412,7 +1412,7 @@ namespace RemoteFileAccess {
             
             if (string.IsNullOrEmpty(directoryPath))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(10114));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(10114));
             }
 
             if (this.IsBusy)
@@ -1445,7 +1445,7 @@ namespace RemoteFileAccess {
 
             if (string.IsNullOrEmpty(fileName))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(9978));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(9978));
             }
 
             if (this.IsBusy)
@@ -1598,7 +1598,7 @@ namespace RemoteFileAccess {
 
             if (string.IsNullOrEmpty(sourceFilePath))
             {
-                throw new ArgumentNullException(ResourceLookup.StringLookup.Ir6sLQTWfb(10126));
+                throw new ArgumentNullException(ResourceLookup.StringLookup.DecodeString(10126));
             }
 
             if (localFileManagerHelper.FileExists(sourceFilePath) == false)
@@ -1772,8 +1772,8 @@ namespace RemoteFileAccess {
                     // A retry is tried only when one of the two paths starts with the shared
                     // network prefix that IsNetworkPath checks. A local-to-local failure goes
                     // straight to the error message.
-                    if ((sourceFilePath.StartsWith(ResourceLookup.StringLookup.Ir6sLQTWfb(9434))
-                        || destinationFilePath.StartsWith(ResourceLookup.StringLookup.Ir6sLQTWfb(9434)))
+                    if ((sourceFilePath.StartsWith(ResourceLookup.StringLookup.DecodeString(9434))
+                        || destinationFilePath.StartsWith(ResourceLookup.StringLookup.DecodeString(9434)))
                         && this.WaitForNetwork())
                     {
                         // The streams are closed before CopyFile reopens the same paths. Without
@@ -1799,7 +1799,7 @@ namespace RemoteFileAccess {
                     this.retryCount = 1;
                 }
                 else if (ioException.Message.Contains
-                    (ResourceLookup.StringLookup.Ir6sLQTWfb(10164)))
+                    (ResourceLookup.StringLookup.DecodeString(10164)))
                 {
                     this.RaiseError(string.Format(LocalizedStrings.LocalizedText048()
                                                   , GetFileName(sourceFilePath)));
@@ -2023,7 +2023,7 @@ namespace RemoteFileAccess {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string GetParentDirectory(string directoryPath)
         {
-            string parentDirectory = System.IO.Path.GetDirectoryName(directoryPath.EndsWith(ResourceLookup.StringLookup.Ir6sLQTWfb(9434)
+            string parentDirectory = System.IO.Path.GetDirectoryName(directoryPath.EndsWith(ResourceLookup.StringLookup.DecodeString(9434)
                                     , StringComparison.CurrentCulture) ?
                                       directoryPath.Substring(0, CurrentWorkingDirectory.Length - 1) : directoryPath);
 
@@ -2158,7 +2158,7 @@ namespace RemoteFileAccess {
             {
                 // IO messages are matched by text, in lower case, to choose a clearer rename
                 // error. Any other IO failure is raised without an action type.
-                if (ioException.Message.ToLower().Contains(ResourceLookup.StringLookup.Ir6sLQTWfb(10252)))
+                if (ioException.Message.ToLower().Contains(ResourceLookup.StringLookup.DecodeString(10252)))
                 {
                     this.RaiseActionError(string.Format(
                         LocalizedStrings.LocalizedText058()
@@ -2166,7 +2166,7 @@ namespace RemoteFileAccess {
                         this.CurrentSelectedDirectory, GetFileName(oldPath))
                         , ActionType.Rename);
                 }
-                else if (ioException.Message.ToLower().Contains(ResourceLookup.StringLookup.Ir6sLQTWfb(10326)))
+                else if (ioException.Message.ToLower().Contains(ResourceLookup.StringLookup.DecodeString(10326)))
                 {
                     this.RaiseActionError(string.Format(
                          LocalizedStrings.LocalizedText057()

@@ -12,13 +12,5 @@ namespace ResourceLookup
         {
             return key.ToString(CultureInfo.InvariantCulture);
         }
-
-        /// <summary>
-        /// The same table under its other name.
-        /// </summary>
-        internal static string Ir6sLQTWfb(int key)
-        {
-            return DecodeString(key);
-        }
     }
 }
