@@ -28,35 +28,35 @@ namespace PeFileReaders
             // ushorts (28 bytes), then two uints (36), two ushorts (40), five uints (60) and the
             // int (64).
             int size = Marshal.SizeOf(typeof(T));
-            IntPtr intPtr = IntPtr.Zero;
+            IntPtr buffer = IntPtr.Zero;
             try
             {
                 // PtrToStructure works from an unmanaged pointer, so the bytes pass through a
                 // temporary native buffer.
-                intPtr = Marshal.AllocCoTaskMem(size);
-                if (intPtr == IntPtr.Zero)
+                buffer = Marshal.AllocCoTaskMem(size);
+                if (buffer == IntPtr.Zero)
                 {
                     throw new InvalidOperationException();
                 }
-                var array = new byte[size];
+                var bytes = new byte[size];
                 // A single Read must return the full size. A short read, including one caused by
                 // reaching the end of the stream, throws instead of yielding a half-filled struct.
-                if (stream.Read(array, 0, size) != size)
+                if (stream.Read(bytes, 0, size) != size)
                 {
                     throw new InvalidOperationException();
                 }
-                Marshal.Copy(array, 0, intPtr, size);
+                Marshal.Copy(bytes, 0, buffer, size);
                 // Struct fields map onto the bytes in declaration order, so reordering or resizing
                 // any field shifts every field after it.
-                return (T)Marshal.PtrToStructure(intPtr, typeof(T));
+                return (T)Marshal.PtrToStructure(buffer, typeof(T));
             }
             finally
             {
                 // The release sits in finally, so the buffer is freed on the throwing paths as
                 // well.
-                if (intPtr != IntPtr.Zero)
+                if (buffer != IntPtr.Zero)
                 {
-                    Marshal.FreeCoTaskMem(intPtr);
+                    Marshal.FreeCoTaskMem(buffer);
                 }
             }
         }
