@@ -16,13 +16,13 @@ namespace ColumnLayouts
         /// </summary>
         public static void ApplyColumnWidths(AutomatedTransferListView listView)
         {
-            double num = GetAvailableWidth(listView);
-            listView.NameColumnWidth = GetNameColumnWidth(num);
-            listView.StatusColumnWidth = GetStatusColumnWidth(num);
-            listView.SourceColumnWidth = GetSourceColumnWidth(num);
-            listView.DestinationColumnWidth = GetDestinationColumnWidth(num);
-            listView.ActionRuleColumnWidth = GetActionRuleColumnWidth(num);
-            listView.CompareSummaryColumnWidth = GetCompareSummaryColumnWidth(num);
+            double availableWidth = GetAvailableWidth(listView);
+            listView.NameColumnWidth = GetNameColumnWidth(availableWidth);
+            listView.StatusColumnWidth = GetStatusColumnWidth(availableWidth);
+            listView.SourceColumnWidth = GetSourceColumnWidth(availableWidth);
+            listView.DestinationColumnWidth = GetDestinationColumnWidth(availableWidth);
+            listView.ActionRuleColumnWidth = GetActionRuleColumnWidth(availableWidth);
+            listView.CompareSummaryColumnWidth = GetCompareSummaryColumnWidth(availableWidth);
         }
 
         private static double GetAvailableWidth(AutomatedTransferListView listView)
@@ -41,12 +41,12 @@ namespace ColumnLayouts
 
         private static double ScaleWithMinimum(double ratio, double width, double minimum)
         {
-            double num = width * ratio;
+            double scaledWidth = width * ratio;
             // A NaN product fails the comparison and is returned as is, rather than being replaced
             // by the minimum.
-            if (!(num < minimum))
+            if (!(scaledWidth < minimum))
             {
-                return num;
+                return scaledWidth;
             }
             return minimum;
         }
