@@ -22,25 +22,25 @@ namespace AutomatedTransferFilters
         {
             // The enabled flags are read from the settings on each call, while the filters
             // themselves were built once, in the constructor.
-            bool isEnabled = _settings.ModificationDateSettings.IsEnabled;
-            bool isEnabled2 = _settings.FileSizeSettings.IsEnabled;
-            bool isEnabled3 = _settings.FileNameSettings.IsEnabled;
-            bool isEnabled4 = _settings.FileTypeSettings.IsEnabled;
+            bool isModificationDateFilterEnabled = _settings.ModificationDateSettings.IsEnabled;
+            bool isFileSizeFilterEnabled = _settings.FileSizeSettings.IsEnabled;
+            bool isFileNameFilterEnabled = _settings.FileNameSettings.IsEnabled;
+            bool isFileTypeFilterEnabled = _settings.FileTypeSettings.IsEnabled;
             // The filters run in a fixed order: date, size, name, type. The first one that rejects
             // the request ends the check, and later filters are never consulted.
-            if (isEnabled && !_modificationDateFilter.Matches(request))
+            if (isModificationDateFilterEnabled && !_modificationDateFilter.Matches(request))
             {
                 return false;
             }
-            if (isEnabled2 && !_fileSizeFilter.Matches(request))
+            if (isFileSizeFilterEnabled && !_fileSizeFilter.Matches(request))
             {
                 return false;
             }
-            if (isEnabled3 && !_fileNameFilter.Matches(request))
+            if (isFileNameFilterEnabled && !_fileNameFilter.Matches(request))
             {
                 return false;
             }
-            if (isEnabled4 && !_fileTypeFilter.Matches(request))
+            if (isFileTypeFilterEnabled && !_fileTypeFilter.Matches(request))
             {
                 return false;
             }
