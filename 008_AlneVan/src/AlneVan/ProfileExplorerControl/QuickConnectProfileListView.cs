@@ -32,12 +32,11 @@ namespace AlneVan.ProfileExplorerControl
         #region Binding Properties
 
         /// <summary>
-        /// Defaults to Visible; the cast to object makes PropertyMetadata take the value as a
-        /// default and not as a change callback.
+        /// Defaults to Visible.
         /// </summary>
         public static readonly DependencyProperty
             AddAutoTransferRuleCmnuVisibilityProperty = DependencyProperty
-                .Register(nameof(AddAutoTransferRuleCmnuVisibility), typeof(Visibility), typeof(QuickConnectProfileListView), new PropertyMetadata((object)Visibility.Visible));
+                .Register(nameof(AddAutoTransferRuleCmnuVisibility), typeof(Visibility), typeof(QuickConnectProfileListView), new PropertyMetadata(Visibility.Visible));
 
         public Visibility AddAutoTransferRuleCmnuVisibility
         {
