@@ -200,10 +200,7 @@ namespace AlneVan.ProfileExplorerControl
 
         private void OnAddAutomatedTransferRulesRequested()
         {
-            // Copying to a local means a handler removed between the check and the call cannot
-            // leave a null delegate to invoke.
-            var temp = AddAutomatedTransferRulesRequested;
-            temp?.Invoke(sender: this, e: new ProfileInfoEventArgs(SelectedItem.Guid));
+            AddAutomatedTransferRulesRequested?.Invoke(sender: this, e: new ProfileInfoEventArgs(SelectedItem.Guid));
         }
 
         /// <summary>
