@@ -13,13 +13,11 @@ namespace BannerMessages
         {
             // The two strings and the path are joined without any separator, and only a line break
             // follows the first string.
-            Text = string.Format("{0}{1}{2}{3}", new object[]
-            {
+            Text = string.Format("{0}{1}{2}{3}",
                 Strings.UnableToStartTransfer,
                 Environment.NewLine,
                 Strings.PrivateKeyNotFound,
-                keyPath
-            });
+                keyPath);
             TextColor = System.Windows.Media.Brushes.Red;
         }
     }
