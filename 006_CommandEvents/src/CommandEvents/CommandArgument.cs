@@ -1,7 +1,7 @@
 /*
  * The argument that a command carried by a CommandEventArgs runs with.
  */
-namespace Yn7sYRnaJ9r1n0MMCO {
+namespace CommandEvents {
     internal class CommandArgument {
     }
 }

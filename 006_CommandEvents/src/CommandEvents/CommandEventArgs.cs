@@ -10,18 +10,18 @@ using System.Web.Configuration;
 
 namespace CommandEvents {
     internal class CommandEventArgs : EventArgs {
-        private wd1kNj7KhH1GjP6V3j.IUiCommand command;
-        private Yn7sYRnaJ9r1n0MMCO.CommandArgument argument;
+        private IUiCommand command;
+        private CommandArgument argument;
         /// <summary>
         /// Leaves both fields null, so readers of Command or GetArgument must allow for that until
         /// the values are set.
         /// </summary>
         public CommandEventArgs() { }
-        public CommandEventArgs(wd1kNj7KhH1GjP6V3j.IUiCommand command, Yn7sYRnaJ9r1n0MMCO.CommandArgument argument) {
+        public CommandEventArgs(IUiCommand command, CommandArgument argument) {
             this.command = command;
             this.argument = argument;
         }
-        public wd1kNj7KhH1GjP6V3j.IUiCommand Command {
+        public IUiCommand Command {
             get {
                 return command;
             }
@@ -29,10 +29,10 @@ namespace CommandEvents {
                 command = value;
             }
         }
-        public Yn7sYRnaJ9r1n0MMCO.CommandArgument GetArgument() {
+        public CommandArgument GetArgument() {
             return argument;
         }
-        public void SetArgument(Yn7sYRnaJ9r1n0MMCO.CommandArgument value) {
+        public void SetArgument(CommandArgument value) {
             argument = value;
         }
     }
