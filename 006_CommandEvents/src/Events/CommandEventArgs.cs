@@ -23,10 +23,10 @@ namespace Events
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public CommandEventArgs(CommandHandler c, EventPayload e)
+		public CommandEventArgs(CommandHandler command, EventPayload payload)
 		{
-			command = c;
-			payload = e;
+			this.command = command;
+			this.payload = payload;
 		}
 
 		public CommandHandler Command
@@ -54,9 +54,9 @@ namespace Events
 		/// value.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetPayload(EventPayload c)
+		public void SetPayload(EventPayload value)
 		{
-			payload = c;
+			payload = value;
 		}
 	}
 }
