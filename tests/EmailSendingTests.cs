@@ -41,7 +41,7 @@ namespace Tests
             var inner = new RecordingSender();
             var sender = new StatefulEmailSender(inner);
             // Empty the sender's own allowed list, as the monitor's is.
-            var field = typeof(OPUyjQcem5iUnrJFu2.EmailSenderBase).GetField("allowedStates", BindingFlags.Instance | BindingFlags.NonPublic);
+            var field = typeof(Mailing.EmailSenderBase).GetField("allowedStates", BindingFlags.Instance | BindingFlags.NonPublic);
             ((List<EmailSenderState>)field.GetValue(sender)).Clear();
             Assert.Throws<InvalidOperationException>(() => sender.Send(new Message()));
             Assert.Throws<InvalidOperationException>(() => sender.Dispose());

@@ -1,7 +1,7 @@
 /*
  * Hands one operation to EmailSenderBase.Execute, which checks its target state and then runs it.
  */
-namespace KWg7s9isDCLMKvGVY6
+namespace Mailing
 {
     using Email.Contract;
 

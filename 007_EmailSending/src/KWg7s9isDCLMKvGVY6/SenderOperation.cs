@@ -1,7 +1,7 @@
 /*
  * An operation on the wrapped sender, and the state it moves the sender to.
  */
-namespace KWg7s9isDCLMKvGVY6
+namespace Mailing
 {
     using Email.Contract;
 

@@ -8,7 +8,7 @@ namespace Mailing
     using System.Collections.Generic;
     using Email.Contract;
 
-    internal class StatefulEmailSender : OPUyjQcem5iUnrJFu2.EmailSenderBase
+    internal class StatefulEmailSender : EmailSenderBase
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public StatefulEmailSender(IEmailSender emailSender)
@@ -34,7 +34,7 @@ namespace Mailing
         internal override void Send(IEmailMessage message)
         {
             // If Execute throws, the next line is skipped and the message is not sent.
-            this.Execute(new KWg7s9isDCLMKvGVY6.SenderLease(new d2yhvOX20dAfGN19Te.SendOperation(this.innerSender)));
+            this.Execute(new SenderLease(new SendOperation(this.innerSender)));
             this.innerSender.Send(message);
         }
 
@@ -42,7 +42,7 @@ namespace Mailing
         internal override void Dispose()
         {
             // Unlike Send, this makes no direct call on the wrapped sender afterwards.
-            this.Execute(new KWg7s9isDCLMKvGVY6.SenderLease(new hUhK73emYFmktrdaa2.DisposeOperation(this.innerSender)));
+            this.Execute(new SenderLease(new DisposeOperation(this.innerSender)));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

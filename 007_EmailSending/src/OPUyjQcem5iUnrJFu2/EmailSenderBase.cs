@@ -2,12 +2,11 @@
  * One state of a wrapped sender. Execute runs an operation through its lease only when the state the
  * operation moves the sender to is in this state's allowed list, and throws otherwise.
  */
-namespace OPUyjQcem5iUnrJFu2
+namespace Mailing
 {
     using System;
     using System.Collections.Generic;
     using Email.Contract;
-    using KWg7s9isDCLMKvGVY6;
 
     internal abstract class EmailSenderBase
     {

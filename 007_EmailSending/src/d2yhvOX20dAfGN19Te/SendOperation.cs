@@ -2,10 +2,9 @@
  * The step before a send: it moves the sender to Preparing. The message itself is sent by the
  * caller once Execute has let this operation through.
  */
-namespace d2yhvOX20dAfGN19Te
+namespace Mailing
 {
     using Email.Contract;
-    using KWg7s9isDCLMKvGVY6;
 
     internal class SendOperation : SenderOperation
     {

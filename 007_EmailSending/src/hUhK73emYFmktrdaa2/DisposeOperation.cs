@@ -1,10 +1,9 @@
 /*
  * Moves the sender to Disposing and disposes the wrapped sender.
  */
-namespace hUhK73emYFmktrdaa2
+namespace Mailing
 {
     using Email.Contract;
-    using KWg7s9isDCLMKvGVY6;
 
     internal class DisposeOperation : SenderOperation
     {
