@@ -6,9 +6,9 @@ namespace EmailSending
     internal class EmailSenderMonitor : EmailSenderBase
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public EmailSenderMonitor(Email.Contract.IEmailSender o)
+        public EmailSenderMonitor(Email.Contract.IEmailSender sender)
         {
-            Sender = o;
+            Sender = sender;
             InitializeStates();
         }
 
