@@ -3,10 +3,6 @@
  * checks, and can be replaced after construction.
  */
 using System;
-using Microsoft.Win32;
-using System.Windows.Forms;
-using System.Windows.Controls;
-using System.Web.Configuration;
 
 namespace CommandEvents {
     internal class CommandEventArgs : EventArgs {
