@@ -3,7 +3,7 @@ using System;
 namespace Examples
 {
     /// <summary>
-    /// Job 8: opens a link as the program does, through the shell, then the fallback program, then
+    /// Opens a link as the program does, through the shell, then the fallback program, then
     /// the notice.
     /// </summary>
     internal static class OpenLinkExample

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace Examples
 {
     /// <summary>
-    /// Job 14: sorts menu items made from the given words with 010's ToolStripItemTextComparer, as
+    /// Sorts menu items made from the given words with 010's ToolStripItemTextComparer, as
     /// a menu sorts its items, and prints their texts in order.
     /// </summary>
     internal static class SortMenuExample
