@@ -19,14 +19,3 @@ internal static class ResourceKeys
         return key.ToString(CultureInfo.InvariantCulture);
     }
 }
-
-namespace Support
-{
-    internal static class ResourceKeys
-    {
-        internal static string GetString(int key)
-        {
-            return key.ToString(CultureInfo.InvariantCulture);
-        }
-    }
-}

@@ -21,7 +21,7 @@ namespace Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager(global::Support.ResourceKeys.GetString(16737), typeof(ImageResources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager(global::ResourceKeys.GetString(16737), typeof(ImageResources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -43,47 +43,47 @@ namespace Properties {
         }
         
         internal static System.Drawing.Bitmap LoadBitmap1() {
-            object obj = ResourceManager.GetObject(global::Support.ResourceKeys.GetString(16808), resourceCulture);
+            object obj = ResourceManager.GetObject(global::ResourceKeys.GetString(16808), resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         internal static System.Drawing.Bitmap LoadBitmap2() {
-            object obj = ResourceManager.GetObject(global::Support.ResourceKeys.GetString(16835), resourceCulture);
+            object obj = ResourceManager.GetObject(global::ResourceKeys.GetString(16835), resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         internal static System.Drawing.Bitmap LoadBitmap3() {
-            object obj = ResourceManager.GetObject(global::Support.ResourceKeys.GetString(16862), resourceCulture);
+            object obj = ResourceManager.GetObject(global::ResourceKeys.GetString(16862), resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         internal static System.Drawing.Bitmap LoadBitmap4() {
-            object obj = ResourceManager.GetObject(global::Support.ResourceKeys.GetString(16907), resourceCulture);
+            object obj = ResourceManager.GetObject(global::ResourceKeys.GetString(16907), resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         internal static System.Drawing.Bitmap LoadBitmap5() {
-            object obj = ResourceManager.GetObject(global::Support.ResourceKeys.GetString(16952), resourceCulture);
+            object obj = ResourceManager.GetObject(global::ResourceKeys.GetString(16952), resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         internal static System.Drawing.Bitmap LoadBitmap6() {
-            object obj = ResourceManager.GetObject(global::Support.ResourceKeys.GetString(16997), resourceCulture);
+            object obj = ResourceManager.GetObject(global::ResourceKeys.GetString(16997), resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         internal static System.Drawing.Bitmap LoadBitmap7() {
-            object obj = ResourceManager.GetObject(global::Support.ResourceKeys.GetString(17034), resourceCulture);
+            object obj = ResourceManager.GetObject(global::ResourceKeys.GetString(17034), resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         internal static System.Drawing.Bitmap LoadBitmap8() {
-            object obj = ResourceManager.GetObject(global::Support.ResourceKeys.GetString(17071), resourceCulture);
+            object obj = ResourceManager.GetObject(global::ResourceKeys.GetString(17071), resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
         internal static System.Drawing.Bitmap LoadBitmap9() {
-            object obj = ResourceManager.GetObject(global::Support.ResourceKeys.GetString(17108), resourceCulture);
+            object obj = ResourceManager.GetObject(global::ResourceKeys.GetString(17108), resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
     }
